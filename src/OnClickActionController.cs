@@ -1,0 +1,43 @@
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+/// <summary>
+/// Wraps a click into an undoable step. Redo replays the click event and undo fires undoEvent with
+/// the same event data.
+/// </summary>
+public class OnClickActionController : MonoBehaviour
+{
+    [System.Serializable]
+    public class myBaseEvent : UnityEvent<BaseEventData>
+    { }
+
+    [SerializeField]
+    public myBaseEvent onPointerClickEvent = new myBaseEvent();
+
+    [SerializeField]
+    public myBaseEvent undoEvent = new myBaseEvent();
+
+	private void Start()
+	{
+		// A PointerClickEvent component is added at runtime, so none needs to be set up in the
+		// scene.
+		var _pointerClickEvent = gameObject.AddComponent<PointerClickEvent>();
+		_pointerClickEvent.onPointerClick.AddListener((arg0) =>
+		{
+			AddUndoRedoActions(arg0);
+		});
+	}
+
+	private void AddUndoRedoActions(BaseEventData arg0)
+	{
+		ActionsController.Instance.BasicEventAction(() =>
+		{
+			undoEvent.Invoke(arg0);
+		},
+		() =>
+		{
+			onPointerClickEvent.Invoke(arg0);
+		});
+	}
+}

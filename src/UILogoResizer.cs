@@ -1,0 +1,30 @@
+using UnityEngine;
+
+public class UILogoResizer : MonoBehaviour {
+
+    public float MaxWidth = 100;
+    public float MaxHeight = 95;
+
+    /// <summary>
+    /// Fits the aspect ratio into MaxWidth × MaxHeight. For example, 200×100 gives 100×50, and
+    /// 100×200 gives 47.5×95. A width or height of 0 divides by zero.
+    /// </summary>
+    public void Resize(float width, float height)
+    {
+        RectTransform _rt = GetComponent<RectTransform>();
+
+        float _newWidth  = MaxWidth;
+        float _newHeight = MaxWidth * height / width;
+
+        if (_newHeight <= MaxHeight)
+        {
+            _rt.sizeDelta = new Vector2(_newWidth, _newHeight);
+        }
+        else
+        {
+            _newHeight = MaxHeight;
+            _newWidth = MaxHeight * width / height;
+            _rt.sizeDelta = new Vector2(_newWidth, _newHeight);
+        }
+	}
+}

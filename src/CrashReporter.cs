@@ -24,6 +24,7 @@ public class CrashReporter : MonoBehaviour
     {
         screenshotPath = Application.persistentDataPath + "/CrashReporter/data/screenshot.png";
         xmlPath = Application.persistentDataPath + "/CrashReporter/data/crash_report.xml";
+        Directory.CreateDirectory(Application.persistentDataPath + "/CrashReporter/data");
     }
 
     void Start()
@@ -98,7 +99,7 @@ public class CrashReporter : MonoBehaviour
         body.AppendChild(message);
 
         xmlDoc.AppendChild(body);
-        // Save throws if the CrashReporter/data folder does not exist under persistentDataPath.
+        // The CrashReporter/data folder is created in Awake.
         xmlDoc.Save(xmlPath);
 
         //Auto run app - crash reporter

@@ -15,9 +15,8 @@ public static class FileOperations
 
 	public static string GetPath (KnownFolder knownFolder)
 	{
-		// KnownFolder is passed where an Environment.SpecialFolder is expected, so its values must
-		// match that enum.
-		var desktopDir = Environment.GetFolderPath(knownFolder);
+		// KnownFolder's values are those of Environment.SpecialFolder, so the cast maps it directly.
+		var desktopDir = Environment.GetFolderPath((Environment.SpecialFolder)knownFolder);
 
 		return desktopDir;
 	}

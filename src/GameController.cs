@@ -367,7 +367,7 @@ public class GameController : MonoBehaviour {
         CaptureControl captionControl = CameraController.Instance.Recorder.GetComponent<CaptureControl>();
         if (captionControl != null)
         {
-            FFMPEG.VideoType videoType = transparentVideo ? FFMPEG.VideoType.Transparent : FFMPEG.VideoType.Normal;
+            FFMPEG.VideoType videoType = transparentVideo ? FFMPEG.VideoType.Webm : FFMPEG.VideoType.Mp4;
             captionControl.StartRecord(renderTime, selectedFramerate, filePath, resolution, _temporaryImagesFolder, videoType);
         }
     }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using UnityEngine;
+using UnityEngine.UI;
 
 public class LicenseController : MonoBehaviour
 {
@@ -19,9 +20,24 @@ public class LicenseController : MonoBehaviour
 
 	private const string LICENSE_KEY = "YOUR_LICENSE_KEY";
 
+	public GameObject LicenseWindow;
+	public InputField LicenseKeyField;
+
 	private void Start()
 	{
 		GameController.RestoreApplicationFramerate( ); 
+
+		LicenseData data = LicenseInfo.GetLicenseData( );
+		if ( data != null && !string.IsNullOrEmpty( data.LicenseKey ) )
+			StartCoroutine( CheckRequest( data.LicenseKey, ( ) => Debug.Log( "License check OK" ),
+				message => Debug.Log( "License check refused: " + message ),
+				error => Debug.Log( "License check connection error: " + error ) ) );
+	}
+
+	public void ActivateClick( )
+	{
+		StartCoroutine( ActivateRequest( LicenseKeyField.text, ( ) => LicenseWindow.SetActive( false ),
+			message => DialogBoxes.CallErrorBox( "License activation error", message ) ) );
 	}
 
 	/// <summary>

@@ -94,5 +94,6 @@ public class VideoControlButtons : MonoBehaviour
         ContinueBnt.interactable = enable;
         PauseBnt.interactable = enable;
         StopBnt.interactable = enable;
+        ConvertingIndicator.SetActive(!enable);
     }
 }

@@ -1,0 +1,4 @@
+public class AnimationSettings
+{
+    public string FramerateName, ResolutionName;
+}

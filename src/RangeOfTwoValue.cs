@@ -1,0 +1,16 @@
+using System;
+
+/// <summary>
+/// A range from minValue to maxValue (an effect's time line).
+/// </summary>
+[Serializable]
+public struct RangeOfTwoValue
+{
+    public float minValue, maxValue;
+
+    public RangeOfTwoValue(float min, float max)
+    {
+        minValue = min;
+        maxValue = max;
+    }
+}

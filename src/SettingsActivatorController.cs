@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class SettingsActivatorController : MonoBehaviour
+{
+    public UserRoleSettings Settings;
+
+    public void SetSettings(UserRoleSettings s)
+    {
+        Settings = s;
+    }
+}

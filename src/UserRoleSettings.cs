@@ -1,0 +1,4 @@
+public class UserRoleSettings
+{
+    public string Name;
+}

@@ -1,0 +1,52 @@
+// Stand-in for MiniJSON: Json.Deserialize over System.Text.Json.
+using System.Collections.Generic;
+using System.Text.Json;
+
+namespace MiniJSON
+{
+    /// <summary>Turns JSON text into Dictionary/List/string/long/double/bool/null; invalid JSON gives null.</summary>
+    public static class Json
+    {
+        public static object Deserialize(string json)
+        {
+            if (json == null)
+                return null;
+            try
+            {
+                using (var doc = JsonDocument.Parse(json))
+                    return Convert(doc.RootElement);
+            }
+            catch (JsonException)
+            {
+                return null;
+            }
+        }
+
+        static object Convert(JsonElement e)
+        {
+            switch (e.ValueKind)
+            {
+                case JsonValueKind.Object:
+                    var dict = new Dictionary<string, object>();
+                    foreach (var p in e.EnumerateObject())
+                        dict[p.Name] = Convert(p.Value);
+                    return dict;
+                case JsonValueKind.Array:
+                    var list = new List<object>();
+                    foreach (var item in e.EnumerateArray())
+                        list.Add(Convert(item));
+                    return list;
+                case JsonValueKind.String:
+                    return e.GetString();
+                case JsonValueKind.Number:
+                    return e.TryGetInt64(out var l) ? l : (object)e.GetDouble();
+                case JsonValueKind.True:
+                    return true;
+                case JsonValueKind.False:
+                    return false;
+                default:
+                    return null;
+            }
+        }
+    }
+}

@@ -110,14 +110,12 @@ public static class MainScene
         Btn("FullScreen", bar, fullScreen.SetFullScreen);
         Button youzign = Btn("Youzign", bar, null);
         Button licenseButton = Btn("License", bar, null);
-        Button categoriesButton = Btn("Categories", bar, null);
-        Button bundlesButton = Btn("Bundles", bar, null);
         Btn("VideosFolder", bar, ui.OpenVideosFolder);
         GameObject converting = Label("Converting", bar, "Converting...").gameObject;
         converting.SetActive(false);
         VideoControlButtons controls = bar.gameObject.AddComponent<VideoControlButtons>();
         Set(controls, "PlayBnt", play, "PauseBnt", pause, "ContinueBnt", resume, "StopBnt", stop, "RenderBnt", record, "SnapshotBnt", snap, "ConvertingIndicator", converting);
-        game.TopAppButtonsList = new List<Button> { record, snap, settings, youzign, licenseButton, categoriesButton, bundlesButton };
+        game.TopAppButtonsList = new List<Button> { record, snap, settings, youzign, licenseButton };
         foreach (Button b in new[] { play, pause, resume, stop, record, snap, settings, youzign, licenseButton })
         {
             Tip(b);
@@ -198,9 +196,12 @@ public static class MainScene
         AnimatedBlurPanelController mainBlurPanel = BlurPanel("MainLayerBlur", effectsPanel);
         AnimatedBlurPanelController allBlurPanel = BlurPanel("AllLayersBlur", effectsPanel);
 
-        // Animations panel: packs grid
+        // Animations panel: the category panels' buttons; the library of packs beside the panels
         Transform animationsPanel = Go("AnimationsPanel", ct).transform;
-        GridLayoutGroup grid = Add<GridLayoutGroup>("AnimationsGrid", animationsPanel);
+        Button categoriesButton = Btn("Categories", animationsPanel, null);
+        Button bundlesButton = Btn("Bundles", animationsPanel, null);
+        Transform library = Go("Library", ct).transform;
+        GridLayoutGroup grid = Add<GridLayoutGroup>("AnimationsGrid", library);
         grid.cellSize = new Vector2(100, 100);
         grid.spacing = new Vector2(10, 10);
         ((RectTransform)grid.transform).sizeDelta = new Vector2(440, 110);
@@ -213,7 +214,7 @@ public static class MainScene
         Label("Name", builtIn.transform, "Logo");
         Add<Image>("Select", builtIn.transform);
         builtIn.gameObject.AddComponent<Button>().onClick.AddPersistentListener(builtIn.LoadXml);
-        PacksController packs = Add<PacksController>("Packs", animationsPanel);
+        PacksController packs = Add<PacksController>("Packs", library);
         packs.Spawner = spawner;
         packs.AnimationPrefab = AnimationTile();
 

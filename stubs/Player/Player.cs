@@ -59,7 +59,14 @@ namespace Player
             }
             try
             {
-                output = Execute(parts[0], parts.Length > 1 ? parts[1] : null, parts.Length > 2 ? parts[2] : string.Empty);
+                // click, hover, leave and show take the rest of the line as the name, which may hold spaces.
+                bool whole = parts[0] == "click" || parts[0] == "hover" || parts[0] == "leave" || parts[0] == "show";
+                string name = parts.Length < 2 ? null : whole ? line.Trim().Substring(parts[0].Length).Trim() : parts[1];
+                output = Execute(parts[0], name, parts.Length > 2 ? parts[2] : string.Empty);
+            }
+            catch (Exception e) when (e is FormatException || e is ArgumentException || e is NullReferenceException && e.TargetSite.DeclaringType == typeof(Commands))
+            {
+                output = "cannot run \"" + line.Trim() + "\": " + e.Message + "\n";
             }
             catch (Exception e)
             {
@@ -74,31 +81,26 @@ namespace Player
 
         static string Execute(string command, string name, string rest)
         {
+            GameObject go = name == null ? null : GameObject.Find(name);
+            if (go == null && (name != null || command != "show") && command != "key" && command != "wait" && command != "quit")
+            {
+                return "no active object " + name + "\n";
+            }
             switch (command)
             {
-                case "click": Pointer(Find(name), ExecuteEvents.pointerClickHandler); break;
-                case "hover": Pointer(Find(name), ExecuteEvents.pointerEnterHandler); break;
-                case "leave": Pointer(Find(name), ExecuteEvents.pointerExitHandler); break;
-                case "type": Type(Find(name), rest); break;
-                case "pick": Find(name).GetComponent<Dropdown>().value = int.Parse(rest); break;
-                case "slide": Find(name).GetComponent<Slider>().value = float.Parse(rest, CultureInfo.InvariantCulture); break;
+                case "click": Pointer(go, ExecuteEvents.pointerClickHandler); break;
+                case "hover": Pointer(go, ExecuteEvents.pointerEnterHandler); break;
+                case "leave": Pointer(go, ExecuteEvents.pointerExitHandler); break;
+                case "type": Type(go, rest); break;
+                case "pick": go.GetComponent<Dropdown>().value = int.Parse(rest); break;
+                case "slide": go.GetComponent<Slider>().value = float.Parse(rest, CultureInfo.InvariantCulture); break;
                 case "key": Input.Press(name.Split('+').Select(ParseKey).ToArray()); break;
                 case "wait": Runtime.RunFor(float.Parse(name, CultureInfo.InvariantCulture)); break;
-                case "show": return Show(name);
+                case "show": return Show(go);
                 case "quit": Application.Quit(); break;
                 default: return "unknown command: " + command + "\n";
             }
             return string.Empty;
-        }
-
-        static GameObject Find(string name)
-        {
-            GameObject go = GameObject.Find(name);
-            if (go == null)
-            {
-                throw new ArgumentException("no active object " + name);
-            }
-            return go;
         }
 
         static void Pointer<T>(GameObject go, ExecuteEvents.EventFunction<T> handler) where T : IEventSystemHandler
@@ -146,10 +148,10 @@ namespace Player
         /// <summary>
         /// The active objects below NAME (all roots when omitted), one a line, with what each displays.
         /// </summary>
-        public static string Show(string name)
+        public static string Show(GameObject top)
         {
             StringBuilder sb = new StringBuilder();
-            IEnumerable<GameObject> tops = name == null ? Runtime.Roots : new[] { Find(name) };
+            IEnumerable<GameObject> tops = top == null ? Runtime.Roots : new[] { top };
             foreach (GameObject go in tops)
             {
                 Show(sb, go.transform, 0);
@@ -192,11 +194,11 @@ namespace Player
                 case Toggle x: return "toggle " + (x.isOn ? "on" : "off") + (x.interactable ? "" : " (locked)");
                 case Button x: return "button" + (x.interactable ? "" : " (locked)");
                 case RawImage x: return x.texture == null ? null : "image " + x.texture.width + "x" + x.texture.height;
-                case Image x: return x.color == Color.white ? null : "colour #" + ColorUtilityHex(x.color);
+                case Image x: return x.sprite == null && x.color == Color.white ? null : "image" + (x.sprite == null ? "" : " " + x.sprite.rect.width + "x" + x.sprite.rect.height) + (x.color == Color.white ? "" : " #" + ColorUtilityHex(x.color));
                 case Animator x: return "animator " + Fields(x, "m_Parameters");
                 case Camera x: return "camera #" + ColorUtilityHex(x.backgroundColor) + (x.targetTexture == null ? "" : " " + x.targetTexture.width + "x" + x.targetTexture.height) + off;
                 case AudioSource x: return "audio " + (x.clip == null ? "-" : x.clip.name) + (x.isPlaying ? " playing" : "");
-                case Renderer x: return x.sharedMaterial == null ? null : "material #" + ColorUtilityHex(x.sharedMaterial.color) + (x.sharedMaterial.mainTexture == null ? "" : " texture " + x.sharedMaterial.mainTexture.name);
+                case Renderer x: return x.sharedMaterial == null ? null : "material #" + ColorUtilityHex(x.sharedMaterial.color) + (x.sharedMaterial.mainTexture == null ? "" : " texture " + x.sharedMaterial.mainTexture.name + " " + x.sharedMaterial.mainTexture.width + "x" + x.sharedMaterial.mainTexture.height);
             }
             if (c is MonoBehaviour && c.GetType().Assembly.GetName().Name == "Game")
             {

@@ -37,10 +37,7 @@ public class Object
         return c;
     }
 
-    public static void Destroy(Object obj, float t = 0f)
-    {
-        if (obj) Runtime.s_Destroys.Add((obj, Runtime.s_Time + t));
-    }
+    public static void Destroy(Object obj, float t = 0f) { if (obj) Runtime.s_Destroys.Add((obj, Runtime.s_Time + t)); }
 
     public static void DestroyImmediate(Object obj)
     {
@@ -279,8 +276,6 @@ public class Component : Object
     public T GetComponentInChildren<T>() => m_GameObject.GetComponentInChildren<T>();
     public T[] GetComponentsInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
 
-    internal virtual bool IsEnabled => true;
-
     /// Runs Awake/OnEnable/OnDisable to match the current active and enabled state.
     internal void Sync()
     {
@@ -290,7 +285,7 @@ public class Component : Object
             m_Awoken = true;
             Runtime.Send(this, "Awake");
         }
-        bool live = !m_Destroyed && m_GameObject.activeInHierarchy && IsEnabled;
+        bool live = !m_Destroyed && m_GameObject.activeInHierarchy && (this as Behaviour)?.m_Enabled != false;
         if (!m_GameObject.activeInHierarchy && this is MonoBehaviour mb) mb.StopAllCoroutines();
         if (live == m_Live) return;
         m_Live = live;
@@ -407,17 +402,8 @@ public class Behaviour : Component
 {
     internal bool m_Enabled = true;
 
-    public bool enabled
-    {
-        get => m_Enabled;
-        set
-        {
-            m_Enabled = value;
-            Sync();
-        }
-    }
+    public bool enabled { get => m_Enabled; set { m_Enabled = value; Sync(); } }
     public bool isActiveAndEnabled => m_Enabled && m_GameObject.activeInHierarchy;
-    internal override bool IsEnabled => m_Enabled;
 }
 
 /// <summary>Base of the game's scripts: life cycle messages, coroutines and Invoke.</summary>

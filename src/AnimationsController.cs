@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
@@ -23,8 +24,13 @@ public class AnimationsController : MonoBehaviour
         _animations = JsonUtility.FromJson<Catalogue>(File.ReadAllText(Application.dataPath + "/Resources/animations.json")).animations;
     }
 
-    protected void Start()
+    /// <summary>
+    /// Each tile gets its catalogue entry a frame later, once its own Start has run (a cached pack is parsed at
+    /// once, and the parsing needs what Start sets up).
+    /// </summary>
+    protected IEnumerator Start()
     {
+        List<UIAnimController> tiles = new List<UIAnimController>();
         foreach (AnimationXmlInfo info in _animations)
         {
             GameObject tile = Instantiate(AnimationPrefab);
@@ -35,9 +41,14 @@ public class AnimationsController : MonoBehaviour
             ui.AnimBundleVersionURL = info.AnimBundleVersionURL;
             ui.AnimXmlURL = info.AnimXmlURL;
             ui._animXmlName = info.AnimXmlName;
-            info.Loaded = true;
-            ui.SetAnimInfo(info);
             Spawner.AddAnim(tile);
+            tiles.Add(ui);
+        }
+        yield return null;
+        for (int i = 0; i < tiles.Count; i++)
+        {
+            _animations[i].Loaded = true;
+            tiles[i].SetAnimInfo(_animations[i]);
         }
     }
 

@@ -24,7 +24,8 @@ public static class Runtime
     internal static readonly List<(Object obj, double due)> s_Destroys = new List<(Object, double)>();
     internal static readonly HashSet<KeyCode> s_Keys = new HashSet<KeyCode>();
     internal static readonly Stopwatch s_Clock = Stopwatch.StartNew();
-    internal static bool s_Loading, s_LoadRequested;
+    internal static bool s_Loading, s_InFrame;
+    internal static int s_LoadAfter = -1;
     internal static double s_Time, s_Unscaled, s_Due;
     static readonly Dictionary<(Type, string), MethodInfo> s_Messages = new Dictionary<(Type, string), MethodInfo>();
 
@@ -89,6 +90,7 @@ public static class Runtime
         s_Time += Time.deltaTime = (float)dt * Time.timeScale;
         Time.unscaledDeltaTime = (float)dt;
         Time.frameCount++;
+        s_InFrame = true;
 
         var starts = s_StartQueue.ToArray();
         s_StartQueue.Clear();
@@ -109,9 +111,11 @@ public static class Runtime
         s_Keys.Clear();
         foreach (var d in s_Destroys.ToArray())
             if (d.due <= s_Time && s_Destroys.Remove(d)) Object.DestroyImmediate(d.obj);
-        if (s_LoadRequested)
+        s_InFrame = false;
+        // A scene requested in a frame (or by input before it) loads in the next one, as in Unity.
+        if (s_LoadAfter >= 0 && Time.frameCount > s_LoadAfter)
         {
-            s_LoadRequested = false;
+            s_LoadAfter = -1;
             DestroyAll();
             LoadScene();
         }
@@ -144,7 +148,8 @@ public static class Runtime
     {
         DestroyAll();
         s_Keys.Clear();
-        s_LoadRequested = QuitRequested = false;
+        s_LoadAfter = -1;
+        QuitRequested = false;
         s_Time = s_Unscaled = 0;
         s_Due = s_Clock.Elapsed.TotalSeconds;
         Time.timeScale = 1;

@@ -3,11 +3,11 @@ using System;
 
 namespace UnityEngine.SceneManagement
 {
-    /// <summary>Scene loading: a reload of the start at the end of the frame.</summary>
+    /// <summary>Scene loading: the start runs again in the next frame.</summary>
     public static class SceneManager
     {
-        public static void LoadScene(int sceneBuildIndex) => Runtime.s_LoadRequested = true;
-        public static void LoadScene(string sceneName) => Runtime.s_LoadRequested = true;
+        public static void LoadScene(int sceneBuildIndex) => Runtime.s_LoadAfter = Time.frameCount + (Runtime.s_InFrame ? 0 : 1);
+        public static void LoadScene(string sceneName) => LoadScene(0);
     }
 }
 

@@ -14,10 +14,9 @@ namespace Tests
         {
             using (var s = new Scene())
             {
-                o.WriteLine(s.Run("show"));
-                o.WriteLine(s.Run("wait 1", "show Library"));
-                o.WriteLine(s.Run("click Spin/Download", "wait 1", "show Library", "click Spin", "show Library"));
-                o.WriteLine(s.Run("click AnimationsTab", "click Categories", "show CategoryPanels", "click CreateCategory", "show CategoryPanels"));
+                o.WriteLine(typeof(GameController).Name);
+                o.WriteLine(s.Run("click AnimationsTab", "click Categories", "click CreateCategory", "type NewCategoryName Moves", "type NewCategoryInfo Fast ones", "click ColorChoice(Clone)", "click AnimationChoice(Clone)", "click CreateNewCategory", "show Canvas"));
+                o.WriteLine(s.Run("hover CategoryTile(Clone)", "show CategoriesLayout", "click CategoryTile(Clone)", "show CategoryPanels", "click CategoryAnimation(Clone)", "show CategoryPanels", "show TopBar", "wait 1", "show Library"));
             }
         }
     }

@@ -1,4 +1,3 @@
-using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -15,16 +14,17 @@ namespace Tests
         {
             using (var s = new Scene())
             {
+                string[] b = { "Play", "Pause", "Continue", "Stop", "Record" };
                 s.Run("type Duration 2", "click Play", "wait 1");
-                Assert.Equal("Pause Stop", Shown());
+                Assert.Equal("Pause Stop", Shown(b));
                 s.Run("click Pause");
-                Assert.Equal("Continue Stop", Shown());
+                Assert.Equal("Continue Stop", Shown(b));
                 s.Run("click Continue", "wait 2");
-                Assert.Equal("Pause Stop", Shown());
+                Assert.Equal("Pause Stop", Shown(b));
                 s.Run("click Loop", "wait 1.5");
-                Assert.Equal("Play Record", Shown());
+                Assert.Equal("Play Record", Shown(b));
                 s.Run("click Play", "click Stop");
-                Assert.Equal("Play Record", Shown());
+                Assert.Equal("Play Record", Shown(b));
             }
         }
 
@@ -32,14 +32,18 @@ namespace Tests
         public void RenderWritesTheChosenSizeRateAndDurationThenShowsPopupAndNotification()
         {
             using (var s = new Scene())
+            try
             {
-                string video = Temp() + "/out.mp4";
+                string video = Temp(s) + "/out.mp4";
                 s.Run("type Duration 1", "click Record", "pick Resolution 2", "pick Framerate 0", "click Render => " + video);
                 Assert.Null(GameObject.Find("RecordingMenu"));
                 Rendered(s);
                 Assert.Equal(video, VideoExportController.LastRenderPath);
                 Assert.Contains("Rendering of your video is finished", s.Run("show Notifications"));
-                Assert.Matches("width=854\nheight=480\nr_frame_rate=24/1\n.*duration=1.0", Probe(video));
+                Assert.Matches("Duration: 00:00:01.00(.|\n)*854x480.* 24 fps", Ffmpeg("-i " + video));
+            }
+            finally
+            {
                 VideoExportController.LastRenderPath = string.Empty;
             }
         }
@@ -48,14 +52,18 @@ namespace Tests
         public void SquareWidthAndTransparentSwitchRenderASquareWebmWithAlpha()
         {
             using (var s = new Scene())
+            try
             {
-                string video = Temp() + "/out.webm";
+                string video = Temp(s) + "/out.webm";
                 s.Run("type Duration 0.5", "click Record", "pick Resolution 3", "type Width 50", "click Transparent");
                 Assert.Equal("100", Scene.Get<InputField>("Height").text);
                 Assert.Contains("Transparent Video Info", s.Run("show InfoBox"));
                 s.Run("click Render => " + video);
                 Rendered(s);
-                Assert.Matches("codec_name=vp8\nwidth=100\nheight=100\n(.|\n)*alpha_mode=1", Probe(video));
+                Assert.Matches("vp8, yuva420p.*100x100", Ffmpeg("-c:v libvpx -i " + video));
+            }
+            finally
+            {
                 UiController.TransparentVideo = false;
                 RecordingSettingsController.videoResolutionList["Square (custom size)"] = new Vector2(1080, 1080);
                 VideoExportController.LastRenderPath = string.Empty;
@@ -67,10 +75,9 @@ namespace Tests
         {
             using (var s = new Scene())
             {
-                string dir = Temp();
-                s.Run("click Snapshot => " + dir + "/snap.png");
-                byte[] png = File.ReadAllBytes(dir + "/snap.png");
-                Assert.Equal(new byte[] { 0, 0, 7, 128, 0, 0, 4, 56 }, png.Skip(16).Take(8));
+                string png = Temp(s) + "/snap.png";
+                s.Run("click Snapshot => " + png);
+                Assert.Equal(new byte[] { 0, 0, 7, 128, 0, 0, 4, 56 }, File.ReadAllBytes(png).Skip(16).Take(8));
                 int exceptions = 0;
                 Application.LogCallback log = (m, t, type) => exceptions += type == LogType.Exception ? 1 : 0;
                 Application.logMessageReceived += log;
@@ -79,13 +86,14 @@ namespace Tests
                 Assert.Equal(0, exceptions);
                 Assert.NotNull(GameObject.Find("RecordingMenu"));
                 Assert.Null(GameObject.Find("RecordingPanel"));
-                Assert.Single(Directory.GetFiles(dir));
+                Assert.Equal(string.Empty, VideoExportController.LastRenderPath);
             }
         }
 
-        static string Shown()
+        /// <summary>Which of the named objects are active.</summary>
+        internal static string Shown(params string[] names)
         {
-            return string.Join(" ", new[] { "Play", "Pause", "Continue", "Stop", "Record" }.Where(n => GameObject.Find(n) != null));
+            return string.Join(" ", names.Where(n => GameObject.Find(n) != null));
         }
 
         static void Rendered(Scene s)
@@ -95,23 +103,19 @@ namespace Tests
             Assert.Null(GameObject.Find("RecordingPanel"));
         }
 
-        internal static string Temp()
+        /// <summary>A folder for the test's media, removed with the scene's folders.</summary>
+        internal static string Temp(Scene s)
         {
-            return Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "t1-" + Guid.NewGuid().ToString("N"))).FullName;
+            return Directory.CreateDirectory(Path.GetDirectoryName(s.DataPath) + "/media").FullName;
         }
 
-        /// <summary>Runs ffmpeg or ffprobe; returns stdout.</summary>
-        internal static string Run(string program, string args)
+        /// <summary>Runs ffmpeg; returns what it logs.</summary>
+        internal static string Ffmpeg(string args)
         {
-            Process p = Process.Start(new ProcessStartInfo(program, args) { RedirectStandardOutput = true, RedirectStandardError = true });
-            string output = p.StandardOutput.ReadToEnd();
+            Process p = Process.Start(new ProcessStartInfo("ffmpeg", "-hide_banner -y " + args) { RedirectStandardError = true });
+            string log = p.StandardError.ReadToEnd();
             p.WaitForExit();
-            return output;
-        }
-
-        internal static string Probe(string file)
-        {
-            return Run("ffprobe", "-v error -show_entries stream=codec_name,codec_type,width,height,r_frame_rate:stream_tags=alpha_mode:format=duration -of default=nw=1 " + file);
+            return log;
         }
     }
 }

@@ -42,6 +42,7 @@ namespace Tests
             Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", PersistentPath);
             Environment.SetEnvironmentVariable("WWW_SERVER", servers ? "http://127.0.0.1:" + server.Port : null);
             Runtime.Reset();
+            System.Reflection.Assembly.Load("Game");
             Runtime.Boot();
             Runtime.Frame();
         }
@@ -78,7 +79,19 @@ namespace Tests
         public void Dispose()
         {
             Runtime.Reset();
-            Directory.Delete(Path.GetDirectoryName(DataPath), true);
+            // The crash reporter stand-in may still be writing its log.
+            for (int i = 0; ; i++)
+            {
+                try
+                {
+                    Directory.Delete(Path.GetDirectoryName(DataPath), true);
+                    return;
+                }
+                catch (IOException) when (i < 20)
+                {
+                    System.Threading.Thread.Sleep(100);
+                }
+            }
         }
 
         static void Copy(string from, string to)

@@ -86,7 +86,7 @@ namespace FFMPEG
 				// Mov and Webm keep an alpha channel via bgra and yuva420p pixel formats.
 				return " -vcodec png -pix_fmt bgra -b 50M \"" + FfmpegMain.EscapeArgument (folderPath) + "/" + FfmpegMain.EscapeArgument (name) + "\"";
 			case VideoType.Webm:
-				return " -c:v libvpx -pix_fmt yuva420p -metadata:s:v:0 alpha_mode=\"1\" -b 50M \"" + FfmpegMain.EscapeArgument (folderPath) + "/" + FfmpegMain.EscapeArgument (name) + "\"";
+				return " -c:v libvpx -auto-alt-ref 0 -pix_fmt yuva420p -metadata:s:v:0 alpha_mode=\"1\" -b 50M \"" + FfmpegMain.EscapeArgument (folderPath) + "/" + FfmpegMain.EscapeArgument (name) + "\"";
 			default:
 				return " -vcodec mpeg4 -b 50M \"" + FfmpegMain.EscapeArgument (folderPath) + "/" + FfmpegMain.EscapeArgument (name) + "\"";
 			}

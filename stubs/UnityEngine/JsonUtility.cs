@@ -51,18 +51,9 @@ namespace UnityEngine
             ReadObject(doc.RootElement, objectToOverwrite, 0);
         }
 
-        static FieldInfo[] Fields(Type type) => s_Fields.GetOrAdd(type, t =>
-        {
-            var chain = new List<Type>();
-            for (; t != null && t != typeof(object) && t != typeof(ValueType); t = t.BaseType)
-            {
-                if (typeof(Object).IsAssignableFrom(t) && t.Assembly == typeof(Object).Assembly)
-                    break;
-                chain.Insert(0, t);
-            }
-            return chain.SelectMany(c => c.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                .Where(f => !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) && (f.IsPublic || f.IsDefined(typeof(SerializeField), false))).ToArray();
-        });
+        // The fields Instantiate copies, less the engine's own base-class state.
+        static FieldInfo[] Fields(Type type) => s_Fields.GetOrAdd(type, t => Object.SerializedFields(t)
+            .Where(f => !(typeof(Object).IsAssignableFrom(f.DeclaringType) && f.DeclaringType.Assembly == typeof(Object).Assembly)).ToArray());
 
         static Type Element(Type t) => t.IsArray ? t.GetElementType()
             : t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? t.GetGenericArguments()[0] : null;

@@ -105,7 +105,7 @@ public class Object
         if (s_Fields.TryGetValue(t, out var f)) return f;
         var list = new List<FieldInfo>();
         for (var b = t; b != null; b = b.BaseType)
-            list.AddRange(b.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+            list.InsertRange(0, b.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
                 .Where(x => !x.IsInitOnly && !x.IsLiteral
                     && ((x.IsPublic && (x.Attributes & FieldAttributes.NotSerialized) == 0) || x.IsDefined(typeof(SerializeField), true))));
         return s_Fields[t] = list.ToArray();

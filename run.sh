@@ -1,5 +1,6 @@
 #!/usr/bin/env bash
-# Starts the program: the servers stand-in in the background, the Player in the foreground (commands on stdin).
+# Starts the program: the servers stand-in in the background, the Player in the foreground (commands
+# on stdin).
 set -euo pipefail
 cd "$(dirname "$0")"
 export SERVERS_PORT="${SERVERS_PORT:-8095}"

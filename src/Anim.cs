@@ -1,6 +1,8 @@
 using System;
 
-/// <summary>One animation of the catalogue, known by name.</summary>
+/// <summary>
+/// One animation of the catalogue, known by name.
+/// </summary>
 [Serializable]
 public class Anim
 {

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// A camera image effect whose blur rises, holds and clears in cycles from the moment it is enabled.
+/// A camera image effect whose blur rises, holds and clears in cycles from when it is enabled.
 /// </summary>
 public class AnimatedBlur : MonoBehaviour
 {

@@ -7,7 +7,11 @@ using UnityEngine.UI;
 /// </summary>
 public class AnimatedBlurPanelController : MonoBehaviour
 {
-    public InputField BeginTimeField, BlurTimeField, DurationField, ClearTimeField, CountField;
+    public InputField BeginTimeField;
+    public InputField BlurTimeField;
+    public InputField DurationField;
+    public InputField ClearTimeField;
+    public InputField CountField;
 
     public void SetBlurBeginTimeChangingAction(UnityAction<string> action)
     {

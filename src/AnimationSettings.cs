@@ -1,4 +1,5 @@
 public class AnimationSettings
 {
-    public string FramerateName, ResolutionName;
+    public string FramerateName;
+    public string ResolutionName;
 }

@@ -1,7 +1,9 @@
 using System;
 using UnityEngine;
 
-/// <summary>A catalogue entry: the animation's pack, version and settings XML addresses, and its tile.</summary>
+/// <summary>
+/// A catalogue entry: the animation's pack, version and settings XML addresses, and its tile.
+/// </summary>
 [Serializable]
 public class AnimationXmlInfo : Anim
 {

@@ -5,7 +5,9 @@ using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
 
-/// <summary>Loads the animation catalogue (Resources/animations.json) and makes a tile per animation.</summary>
+/// <summary>
+/// Loads the animation catalogue (Resources/animations.json) and makes a tile per animation.
+/// </summary>
 public class AnimationsController : MonoBehaviour
 {
     public UIAnimSpawner Spawner;
@@ -25,8 +27,8 @@ public class AnimationsController : MonoBehaviour
     }
 
     /// <summary>
-    /// Each tile gets its catalogue entry a frame later, once its own Start has run (a cached pack is parsed at
-    /// once, and the parsing needs what Start sets up).
+    /// Each tile gets its catalogue entry a frame later, once its own Start has run (a cached pack
+    /// is parsed at once, and the parsing needs what Start sets up).
     /// </summary>
     protected IEnumerator Start()
     {

@@ -1,7 +1,9 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-/// <summary>Highlights the selected animation tile and gives the previous one its colour back.</summary>
+/// <summary>
+/// Highlights the selected animation tile and gives the previous one its colour back.
+/// </summary>
 public class AnimationsSelectController : MonoBehaviour
 {
     Image _selected;

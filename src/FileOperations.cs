@@ -15,7 +15,7 @@ public static class FileOperations
 
 	public static string GetPath (KnownFolder knownFolder)
 	{
-		// KnownFolder's values are those of Environment.SpecialFolder, so the cast maps it directly.
+		// KnownFolder's values are Environment.SpecialFolder's, so the cast maps it directly.
 		var desktopDir = Environment.GetFolderPath((Environment.SpecialFolder)knownFolder);
 
 		return desktopDir;

@@ -1,5 +1,5 @@
 /// <summary>
-/// File kinds of the open/save dialogs; each value indexes the filter arrays of FileOpen and FileSave.
+/// File kinds of the open/save dialogs; each value indexes FileOpen's and FileSave's filter arrays.
 /// </summary>
 public enum FileType
 {

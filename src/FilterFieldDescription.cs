@@ -2,14 +2,13 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// One public field of a filter component: its type name, range and current value.
+/// One public field of a filter component: its type name and current value.
 /// </summary>
 [Serializable]
 public class FilterFieldDescription
 {
     public string fieldName;
     public string type;
-    public float minValue, maxValue;
     public float currentFloatValue;
     public int currentIntValue;
     public Vector2 currentVector2Value;

@@ -25,7 +25,7 @@ public class GeneralVideoSettingsController : MonoBehaviour
     public void OnDurationEndEdit(string text)
     {
         float value;
-        if (!float.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out value) || !float.IsFinite(value) || value <= 0)
+        if (!float.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out value) || value <= 0)
         {
             ShowDuration();
             return;

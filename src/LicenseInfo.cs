@@ -2,7 +2,9 @@ using System;
 using System.Globalization;
 using UnityEngine;
 
-/// <summary>The stored licence record (JSON in PlayerPrefs) and the machine's id.</summary>
+/// <summary>
+/// The stored licence record (JSON in PlayerPrefs) and the machine's id.
+/// </summary>
 public static class LicenseInfo
 {
     const string LICENSE_DATA_KEY = "LicenseData";

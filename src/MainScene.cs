@@ -7,9 +7,9 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 /// <summary>
-/// The start: builds the main scene in code, as the scene file would hold it (objects, components, references,
-/// values, persistent listeners), and the prefabs the scripts instantiate, as templates under an inactive holder.
-/// Missing art is a blank placeholder.
+/// The start: builds the main scene in code, as the scene file would hold it (objects, components,
+/// references, values, persistent listeners), and the prefabs the scripts instantiate, as templates
+/// under an inactive holder. Missing art is a blank placeholder.
 /// </summary>
 public static class MainScene
 {

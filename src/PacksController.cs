@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 
-/// <summary>The animation catalogue under the name the categories panels use.</summary>
+/// <summary>
+/// The animation catalogue under the name the categories panels use.
+/// </summary>
 public class PacksController : AnimationsController
 {
     public List<Anim> GetAllAnimations()

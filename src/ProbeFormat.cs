@@ -7,10 +7,6 @@ using System;
 public class ProbeFormat
 {
     public string filename = "";
-    public int nb_streams;
-    public string format_name = "";
     public string duration = "";
-    public string size = "";
-    public string bit_rate = "";
     public ProbeTags tags = new ProbeTags();
 }

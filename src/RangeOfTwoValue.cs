@@ -6,7 +6,8 @@ using System;
 [Serializable]
 public struct RangeOfTwoValue
 {
-    public float minValue, maxValue;
+    public float minValue;
+    public float maxValue;
 
     public RangeOfTwoValue(float min, float max)
     {

@@ -5,7 +5,8 @@ using UnityEngine;
 /// </summary>
 public class RangeSlider : MonoBehaviour
 {
-    public float minLimit, maxLimit;
+    public float minLimit;
+    public float maxLimit;
     public bool wholeNumbers;
     public RangeOfTwoValue value;
 }

@@ -1,10 +1,14 @@
 using System.Collections.Generic;
 using MiniJSON;
 
-/// <summary>The licence server's answer; a missing key leaves its field null.</summary>
+/// <summary>
+/// The licence server's answer; a missing key leaves its field null.
+/// </summary>
 public class Response
 {
-    public string Code, Message, SchemeId;
+    public string Code;
+    public string Message;
+    public string SchemeId;
 
     public Response(string json)
     {

@@ -1,6 +1,8 @@
 public class SliderInfo
 {
-    public float Min, Max, Val;
+    public float Min;
+    public float Max;
+    public float Val;
 
     public SliderInfo(float min, float max, float val)
     {

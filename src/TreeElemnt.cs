@@ -2,7 +2,10 @@ using UnityEngine;
 using UnityEngine.UI;
 using AnimationCategories;
 
-/// <summary>One row of the categories tree: the root, a category or an animation; a click expands, collapses or plays.</summary>
+/// <summary>
+/// One row of the categories tree: the root, a category or an animation; a click expands, collapses
+/// or plays.
+/// </summary>
 public class TreeElemnt : MonoBehaviour
 {
     public Text NameText;

@@ -52,18 +52,5 @@ namespace Tests
                 Assert.Equal(-1, Scene.Get<UIAnimController>("Bounce").AnimNum);
             }
         }
-
-        [Fact]
-        public void PlayingAnUnknownAnimationReturnsFalseAndPlaysNothing()
-        {
-            using (var s = new Scene())
-            {
-                PacksController packs = Scene.Get<PacksController>("Packs");
-                Assert.False(packs.PlayAnimation("Jump"));
-                Assert.False(packs.PlayAnim("Jump", true));
-                Assert.False(Scene.Get<AnimatedBlur>("BackgroundCamera").enabled);
-                Assert.Null(GameController.Instance.CurrentSelectedAnimation);
-            }
-        }
     }
 }

@@ -54,6 +54,19 @@ namespace Tests
         }
 
         [Fact]
+        public void AnimationMissingFromTheCatalogueClickedInACategoryPlaysNothingAndKeepsThePanelOpen()
+        {
+            using (var s = new Scene())
+            {
+                CategoriesControllerNew.Categories.AddCategory("Moves", "", Color.red, new List<CategoryAnimation> { new CategoryAnimation("Jump") });
+                s.Run("click AnimationsTab", "click Categories", "click CategoryTile(Clone)", "click CategoryAnimation(Clone)");
+                Assert.False(Playing);
+                Assert.Null(GameController.Instance.CurrentSelectedAnimation);
+                Assert.NotNull(GameObject.Find("DisplayCategoryPanel"));
+            }
+        }
+
+        [Fact]
         public void FormRefusesEmptyNameNoColourNoAnimationAndTakenNameAndOffersOnlyUnusedAnimations()
         {
             using (var s = new Scene())

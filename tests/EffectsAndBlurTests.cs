@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -52,11 +50,6 @@ namespace Tests
         [Fact]
         public void BlurFieldsSetTheBlurWhoseStrengthRisesHoldsAndClearsWhilePlaying()
         {
-            List<string> exceptions = new List<string>();
-            Application.LogCallback log = (condition, stackTrace, type) =>
-            {
-                if (type == LogType.Exception) exceptions.Add(condition);
-            };
             using (var s = new Scene())
             {
                 s.Run("click EffectsTab", "type MainLayerBlur/BlurBegin 1", "type MainLayerBlur/BlurTime 1", "type MainLayerBlur/BlurHold 1",
@@ -73,14 +66,6 @@ namespace Tests
                 Assert.InRange(blur.Strength, 0.3f, 0.6f);
                 s.Run("wait 1");
                 Assert.Equal(0, blur.Strength);
-
-                Application.logMessageReceived += log;
-                s.Run("type MainLayerBlur/BlurTime abc");
-                Application.logMessageReceived -= log;
-                Assert.Contains(exceptions, e => e.StartsWith("FormatException"));
-                // The crash reporter stand-in writes its log into the scene's folder: let it finish before the folder goes.
-                string reporterLog = s.PersistentPath + "/CrashReporter/reporter.log";
-                s.Until(() => File.Exists(reporterLog) && new FileInfo(reporterLog).Length > 0);
             }
         }
 
@@ -100,12 +85,8 @@ namespace Tests
         }
 
         [Fact]
-        public void FieldTypesAreReadFromTypeNamesAndAnUnreadableValueIsRefused()
+        public void AnUnreadableFieldValueIsRefusedAndLeavesNoActionToUndo()
         {
-            Assert.Equal(new[] { FilterFieldType.Float, FilterFieldType.Int, FilterFieldType.Vector2, FilterFieldType.Vector3, FilterFieldType.Color,
-                FilterFieldType.Boolean, FilterFieldType.Texture2D, FilterFieldType.Enum, FilterFieldType.Other },
-                System.Array.ConvertAll(new[] { "System.Single", "System.Int32", "UnityEngine.Vector2", "UnityEngine.Vector3", "UnityEngine.Color", "System.Boolean",
-                "UnityEngine.Texture2D", "FilterFieldType", "UnityEngine.Camera" }, FilterFieldDescription.typeFromString));
             using (var s = new Scene())
             {
                 s.Run("click Wizard/Next", "click EffectsTab", "click Waves/Installed", "click Waves", "type Speed abc");

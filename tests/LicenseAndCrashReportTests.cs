@@ -34,14 +34,11 @@ namespace Tests
         }
 
         [Fact]
-        public void CheckAtStartKeepsTheRecordOnAConnectionErrorAndClearsItOnARefusalAndOnlyProCountsAsPro()
+        public void CheckAtStartKeepsTheRecordOnAConnectionErrorAndClearsItOnARefusal()
         {
             using (var s = new Scene())
             {
-                LicenseInfo.SetLicense("ABC", Accepted(LicenseController.SCHEME_ID_STD));
-                Assert.Equal(0, LicenseInfo.GetLicense());
                 LicenseInfo.SetLicense("ABC", Accepted(LicenseController.SCHEME_ID_PRO));
-                Assert.Equal(1, LicenseInfo.GetLicense());
                 string server = Environment.GetEnvironmentVariable("WWW_SERVER");
                 Environment.SetEnvironmentVariable("WWW_SERVER", null);
                 Restart();

@@ -9,8 +9,8 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// One run of the program for a test: temporary copies of the data and persistent paths, the servers stand-in,
-    /// the start's scene, driven by the Player's commands.
+    /// One run of the program for a test: temporary copies of the data and persistent paths, the
+    /// servers stand-in, the start's scene, driven by the Player's commands.
     /// </summary>
     public sealed class Scene : IDisposable
     {
@@ -47,7 +47,9 @@ namespace Tests
             Runtime.Frame();
         }
 
-        /// <summary>Runs Player commands; a command's dialog answer follows it after " => ".</summary>
+        /// <summary>
+        /// Runs Player commands; a command's dialog answer follows it after " => ".
+        /// </summary>
         public string Run(params string[] lines)
         {
             string output = string.Empty;
@@ -60,7 +62,9 @@ namespace Tests
             return output;
         }
 
-        /// <summary>Runs frames until the condition holds, for at most the given real seconds.</summary>
+        /// <summary>
+        /// Runs frames until the condition holds, for at most the given real seconds.
+        /// </summary>
         public void Until(Func<bool> condition, float seconds = 20)
         {
             DateTime end = DateTime.Now.AddSeconds(seconds);

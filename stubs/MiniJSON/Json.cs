@@ -4,7 +4,9 @@ using System.Text.Json;
 
 namespace MiniJSON
 {
-    /// <summary>Turns JSON text into Dictionary/List/string/long/double/bool/null; invalid JSON gives null.</summary>
+    /// <summary>
+    /// Turns JSON text into Dictionary/List/string/long/double/bool/null; invalid JSON gives null.
+    /// </summary>
     public static class Json
     {
         public static object Deserialize(string json)

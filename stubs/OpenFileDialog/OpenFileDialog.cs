@@ -1,5 +1,5 @@
-// Stand-in for the native file dialog plugin: prints the dialog's title and filter and takes the chosen path
-// from the next input line (an empty line cancels).
+// Stand-in for the native file dialog plugin: prints the dialog's title and filter and takes the
+// chosen path from the next input line (an empty line cancels).
 using System;
 
 public static class OpenFileDialog

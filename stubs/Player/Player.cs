@@ -1,5 +1,5 @@
-// Stand-in for the host program: loads the game, runs its start and the frame loop, and takes typed commands
-// in place of mouse and keyboard (see README.md).
+// Stand-in for the host program: loads the game, runs its start and the frame loop, and takes typed
+// commands in place of mouse and keyboard (see README.md).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -24,7 +24,8 @@ namespace Player
 
         public static int Main(string[] args)
         {
-            // Commands come from a private copy of stdin; the programs the game starts (ffmpeg) get /dev/null.
+            // Commands come from a private copy of stdin; the programs the game starts (ffmpeg) get
+            // /dev/null.
             int commands = dup(0);
             dup2(open("/dev/null", 0), 0);
             Console.SetIn(new StreamReader(new FileStream(new SafeFileHandle((IntPtr)commands, true), FileAccess.Read)));
@@ -59,7 +60,8 @@ namespace Player
             }
             try
             {
-                // click, hover, leave and show take the rest of the line as the name, which may hold spaces.
+                // click, hover, leave and show take the rest of the line as the name, which may
+                // hold spaces.
                 bool whole = parts[0] == "click" || parts[0] == "hover" || parts[0] == "leave" || parts[0] == "show";
                 string name = parts.Length < 2 ? null : whole ? line.Trim().Substring(parts[0].Length).Trim() : parts[1];
                 output = Execute(parts[0], name, parts.Length > 2 ? parts[2] : string.Empty);
@@ -146,7 +148,8 @@ namespace Player
         }
 
         /// <summary>
-        /// The active objects below NAME (all roots when omitted), one a line, with what each displays.
+        /// The active objects below NAME (all roots when omitted), one a line, with what each
+        /// displays.
         /// </summary>
         public static string Show(GameObject top)
         {

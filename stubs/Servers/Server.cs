@@ -1,4 +1,5 @@
-// Stand-in for the three outside servers: the licence server, the Youzign API and the animation packs host.
+// Stand-in for the three outside servers: the licence server, the Youzign API and the animation
+// packs host.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -16,8 +17,10 @@ using System.Web;
 
 namespace Servers
 {
-    /// <summary>One HttpListener on 127.0.0.1; the first path segment names the original host, answers come
-    /// from the request and the data folder.</summary>
+    /// <summary>
+    /// One HttpListener on 127.0.0.1; the first path segment names the original host, answers come
+    /// from the request and the data folder.
+    /// </summary>
     public class Server : IDisposable
     {
         public int Port;

@@ -6,7 +6,9 @@ using System.Text.Json;
 
 namespace SimpleJSON
 {
-    /// <summary>A parsed JSON value; a missing key or index reads as a node whose Value is "".</summary>
+    /// <summary>
+    /// A parsed JSON value; a missing key or index reads as a node whose Value is "".
+    /// </summary>
     public class JSONNode
     {
         public virtual JSONNode this[string key] => new JSONData("");
@@ -16,8 +18,6 @@ namespace SimpleJSON
         public virtual IEnumerable<JSONNode> Childs => Enumerable.Empty<JSONNode>();
         public JSONArray AsArray => this as JSONArray;
         public int AsInt => int.TryParse(Value, NumberStyles.Integer, CultureInfo.InvariantCulture, out var v) ? v : 0;
-        public float AsFloat => float.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out var v) ? v : 0f;
-        public double AsDouble => double.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out var v) ? v : 0.0;
         public bool AsBool => bool.TryParse(Value, out var v) ? v : Value != "";
     }
 

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    /// <summary>Animation parameters by name; a trigger stays set until reset.</summary>
+    /// <summary>Animation parameters by name; a trigger stays set.</summary>
     public class Animator : Behaviour
     {
         readonly Dictionary<string, object> m_Parameters = new Dictionary<string, object>();
@@ -13,10 +13,6 @@ namespace UnityEngine
         public void SetBool(string name, bool value) => m_Parameters[name] = value;
         public bool GetBool(string name) => Get<bool>(name);
         public void SetTrigger(string name) => m_Parameters[name] = true;
-        public void ResetTrigger(string name) => m_Parameters[name] = false;
         public void SetFloat(string name, float value) => m_Parameters[name] = value;
-        public float GetFloat(string name) => Get<float>(name);
-        public void SetInteger(string name, int value) => m_Parameters[name] = value;
-        public int GetInteger(string name) => Get<int>(name);
     }
 }

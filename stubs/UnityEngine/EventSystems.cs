@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.EventSystems: EventSystem, handler interfaces, event data, ExecuteEvents, EventTrigger.
+// Stand-in for UnityEngine.EventSystems: EventSystem, handler interfaces, event data,
+// ExecuteEvents, EventTrigger.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
@@ -13,7 +14,6 @@ public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(
 public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
 public interface ISelectHandler : IEventSystemHandler { void OnSelect(BaseEventData eventData); }
 public interface IDeselectHandler : IEventSystemHandler { void OnDeselect(BaseEventData eventData); }
-public interface ISubmitHandler : IEventSystemHandler { void OnSubmit(BaseEventData eventData); }
 
 public abstract class AbstractEventData
 {
@@ -23,17 +23,13 @@ public abstract class AbstractEventData
 
 public class BaseEventData : AbstractEventData
 {
-    readonly EventSystem m_EventSystem;
-    public BaseEventData(EventSystem eventSystem) => m_EventSystem = eventSystem;
-    public GameObject selectedObject => m_EventSystem?.currentSelectedGameObject;
+    public BaseEventData(EventSystem eventSystem) { }
 }
 
 public class PointerEventData : BaseEventData
 {
     public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
     public Vector2 position { get; set; }
-    public GameObject pointerEnter { get; set; }
-    public GameObject pointerPress { get; set; }
 }
 
 /// <summary>Base of the UI components.</summary>
@@ -75,11 +71,8 @@ public static class ExecuteEvents
     public static EventFunction<IPointerClickHandler> pointerClickHandler { get; } = (h, d) => h.OnPointerClick((PointerEventData)d);
     public static EventFunction<IPointerEnterHandler> pointerEnterHandler { get; } = (h, d) => h.OnPointerEnter((PointerEventData)d);
     public static EventFunction<IPointerExitHandler> pointerExitHandler { get; } = (h, d) => h.OnPointerExit((PointerEventData)d);
-    public static EventFunction<IPointerDownHandler> pointerDownHandler { get; } = (h, d) => h.OnPointerDown((PointerEventData)d);
-    public static EventFunction<IPointerUpHandler> pointerUpHandler { get; } = (h, d) => h.OnPointerUp((PointerEventData)d);
     public static EventFunction<ISelectHandler> selectHandler { get; } = (h, d) => h.OnSelect(d);
     public static EventFunction<IDeselectHandler> deselectHandler { get; } = (h, d) => h.OnDeselect(d);
-    public static EventFunction<ISubmitHandler> submitHandler { get; } = (h, d) => h.OnSubmit(d);
 
     public static bool Execute<T>(GameObject target, BaseEventData eventData, EventFunction<T> functor) where T : IEventSystemHandler
     {
@@ -102,9 +95,11 @@ public enum EventTriggerType
     Deselect, Move, InitializePotentialDrag, BeginDrag, EndDrag, Submit, Cancel
 }
 
-/// <summary>Invokes the callbacks of its entries for the pointer and selection events it receives.</summary>
+/// <summary>
+/// Invokes the callbacks of its entries for the pointer and selection events it receives.
+/// </summary>
 public class EventTrigger : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IPointerDownHandler, IPointerUpHandler,
-    IPointerClickHandler, ISelectHandler, IDeselectHandler, ISubmitHandler
+    IPointerClickHandler, ISelectHandler, IDeselectHandler
 {
     [Serializable] public class TriggerEvent : UnityEvent<BaseEventData> { }
 
@@ -131,5 +126,4 @@ public class EventTrigger : MonoBehaviour, IPointerEnterHandler, IPointerExitHan
     public virtual void OnPointerClick(PointerEventData eventData) => Execute(EventTriggerType.PointerClick, eventData);
     public virtual void OnSelect(BaseEventData eventData) => Execute(EventTriggerType.Select, eventData);
     public virtual void OnDeselect(BaseEventData eventData) => Execute(EventTriggerType.Deselect, eventData);
-    public virtual void OnSubmit(BaseEventData eventData) => Execute(EventTriggerType.Submit, eventData);
 }

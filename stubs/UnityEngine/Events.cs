@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.Events: UnityAction delegates and UnityEvents with persistent (scene) and runtime listeners.
+// Stand-in for UnityEngine.Events: UnityAction delegates and UnityEvents with persistent (scene)
+// and runtime listeners.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -13,7 +14,10 @@ public delegate void UnityAction<T0, T1, T2, T3>(T0 arg0, T1 arg1, T2 arg2, T3 a
 
 public enum UnityEventCallState { Off, EditorAndRuntime, RuntimeOnly }
 
-/// <summary>An event: persistent calls (what a scene serializes; Instantiate re-targets them) then runtime listeners.</summary>
+/// <summary>
+/// An event: persistent calls (what a scene serializes; Instantiate re-targets them) then runtime
+/// listeners.
+/// </summary>
 [Serializable]
 public abstract class UnityEventBase
 {
@@ -31,8 +35,6 @@ public abstract class UnityEventBase
 
     public int GetPersistentEventCount() => m_Calls.Count;
     public void SetPersistentListenerState(int index, UnityEventCallState state) => m_Calls[index].state = state;
-    public Object GetPersistentTarget(int index) => m_Calls[index].target as Object;
-    public string GetPersistentMethodName(int index) => m_Calls[index].method.Name;
     public void RemoveAllListeners() => m_Listeners.Clear();
 
     void AddCall(Delegate call, int mode, object argument)
@@ -44,7 +46,6 @@ public abstract class UnityEventBase
     protected void AddDynamicListener(Delegate call) => AddCall(call, 1, null);
 
     protected void AddDelegate(Delegate call) => m_Listeners.Add(call);
-    protected void RemoveDelegate(Delegate call) => m_Listeners.Remove(call);
 
     protected void InvokeAll(params object[] args)
     {
@@ -79,7 +80,6 @@ public abstract class UnityEventBase
 public class UnityEvent : UnityEventBase
 {
     public void AddListener(UnityAction call) => AddDelegate(call);
-    public void RemoveListener(UnityAction call) => RemoveDelegate(call);
     public void Invoke() => InvokeAll();
 }
 
@@ -87,7 +87,6 @@ public class UnityEvent : UnityEventBase
 public class UnityEvent<T0> : UnityEventBase
 {
     public void AddListener(UnityAction<T0> call) => AddDelegate(call);
-    public void RemoveListener(UnityAction<T0> call) => RemoveDelegate(call);
     public void AddPersistentListener(UnityAction<T0> call) => AddDynamicListener(call);
     public void Invoke(T0 arg0) => InvokeAll(arg0);
 }
@@ -96,7 +95,6 @@ public class UnityEvent<T0> : UnityEventBase
 public class UnityEvent<T0, T1> : UnityEventBase
 {
     public void AddListener(UnityAction<T0, T1> call) => AddDelegate(call);
-    public void RemoveListener(UnityAction<T0, T1> call) => RemoveDelegate(call);
     public void Invoke(T0 arg0, T1 arg1) => InvokeAll(arg0, arg1);
 }
 
@@ -104,6 +102,5 @@ public class UnityEvent<T0, T1> : UnityEventBase
 public class UnityEvent<T0, T1, T2> : UnityEventBase
 {
     public void AddListener(UnityAction<T0, T1, T2> call) => AddDelegate(call);
-    public void RemoveListener(UnityAction<T0, T1, T2> call) => RemoveDelegate(call);
     public void Invoke(T0 arg0, T1 arg1, T2 arg2) => InvokeAll(arg0, arg1, arg2);
 }

@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine: JsonUtility over the fields Unity serializes, with System.Text.Json underneath.
+// Stand-in for UnityEngine: JsonUtility over the fields Unity serializes, with System.Text.Json
+// underneath.
 using System;
 using System.Collections;
 using System.Collections.Concurrent;
@@ -14,7 +15,10 @@ using UnityEngine.Events;
 
 namespace UnityEngine
 {
-    /// <summary>JSON of the public and [SerializeField] fields; Unity object references as {"instanceID": n}.</summary>
+    /// <summary>
+    /// JSON of the public and [SerializeField] fields; Unity object references as {"instanceID":
+    /// n}.
+    /// </summary>
     public static class JsonUtility
     {
         const int MaxDepth = 10;

@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine: audio clips and sources, movie textures and text assets keeping their play state only.
-using System;
+// Stand-in for UnityEngine: audio clips and sources, movie textures and text assets keeping their
+// play state only.
 using System.Text;
 
 namespace UnityEngine
@@ -7,7 +7,6 @@ namespace UnityEngine
     /// <summary>A sound asset (no samples here).</summary>
     public class AudioClip : Object
     {
-        public float length { get; internal set; }
     }
 
     /// <summary>Plays a clip (play state only: no sound, time does not run).</summary>
@@ -15,17 +14,14 @@ namespace UnityEngine
     {
         [SerializeField] AudioClip m_Clip;
         [SerializeField] bool m_Loop;
-        [SerializeField] float m_Volume = 1f;
 
         public AudioClip clip { get => m_Clip; set => m_Clip = value; }
         public bool loop { get => m_Loop; set => m_Loop = value; }
-        public float volume { get => m_Volume; set => m_Volume = Math.Clamp(value, 0f, 1f); }
         public bool isPlaying { get; private set; }
         public float time { get; set; }
 
         public void Play() => isPlaying = m_Clip != null;
         public void Pause() => isPlaying = false;
-        public void UnPause() => Play();
 
         public void Stop()
         {
@@ -38,9 +34,6 @@ namespace UnityEngine
     public class MovieTexture : Texture
     {
         public bool isPlaying { get; private set; }
-        public bool loop { get; set; }
-        public float duration { get; internal set; } = -1f;
-        public AudioClip audioClip { get; internal set; }
 
         public void Play() => isPlaying = true;
         public void Pause() => isPlaying = false;
@@ -63,6 +56,5 @@ namespace UnityEngine
         }
 
         public string text => Encoding.UTF8.GetString(m_Bytes).TrimStart('\uFEFF');
-        public byte[] bytes => m_Bytes;
     }
 }

@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine: Object, GameObject, Component, Transform, RectTransform, Behaviour, MonoBehaviour.
+// Stand-in for UnityEngine: Object, GameObject, Component, Transform, RectTransform, Behaviour,
+// MonoBehaviour.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -170,7 +171,6 @@ public class GameObject : Object
 
     public Transform transform => m_Transform;
     public GameObject gameObject => this;
-    public bool activeSelf => m_ActiveSelf;
     public bool activeInHierarchy
         => m_ActiveSelf && !m_Destroyed && (m_Transform.m_Parent == null || m_Transform.m_Parent.m_GameObject.activeInHierarchy);
     public string tag { get => m_Tag; set => m_Tag = value; }
@@ -244,7 +244,6 @@ public class GameObject : Object
     }
 
     public static GameObject FindGameObjectWithTag(string tag) => ActiveObjects().FirstOrDefault(g => g.m_Tag == tag);
-    public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
 
     internal void Kill()
     {
@@ -330,7 +329,6 @@ public class Transform : Component
     public Vector3 localPosition { get => m_LocalPosition; set => m_LocalPosition = value; }
     public Quaternion localRotation { get => m_LocalRotation; set => m_LocalRotation = value; }
     public Vector3 localScale { get => m_LocalScale; set => m_LocalScale = value; }
-    public Vector3 localEulerAngles { get => m_LocalRotation.eulerAngles; set => m_LocalRotation = Quaternion.Euler(value); }
     public Vector3 position
     {
         get => m_Parent == null ? m_LocalPosition : m_Parent.position + m_LocalPosition;
@@ -383,17 +381,14 @@ public class Transform : Component
         m_Parent.m_Children.Insert(Math.Max(0, Math.Min(index, m_Parent.m_Children.Count)), this);
     }
     public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-    public void SetAsFirstSibling() => SetSiblingIndex(0);
 }
 
-/// <summary>The transform of every object here: adds a size and an anchored position.</summary>
+/// <summary>The transform of every object here: adds a size.</summary>
 public class RectTransform : Transform
 {
     [SerializeField] Vector2 m_SizeDelta;
-    [SerializeField] Vector2 m_AnchoredPosition;
 
     public Vector2 sizeDelta { get => m_SizeDelta; set => m_SizeDelta = value; }
-    public Vector2 anchoredPosition { get => m_AnchoredPosition; set => m_AnchoredPosition = value; }
     public Rect rect => new Rect(0, 0, m_SizeDelta.x, m_SizeDelta.y);
 }
 

@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine: PlayerPrefs kept in persistentDataPath/PlayerPrefs.json, written on every change.
+// Stand-in for UnityEngine: PlayerPrefs kept in persistentDataPath/PlayerPrefs.json, written on
+// every change.
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -6,7 +7,9 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-    /// <summary>Strings, ints and floats by key; floats are written with a '.' so they read back as floats.</summary>
+    /// <summary>
+    /// Strings, ints and floats by key; floats are written with a '.' so they read back as floats.
+    /// </summary>
     public static class PlayerPrefs
     {
         static Dictionary<string, object> s_Prefs;
@@ -52,12 +55,6 @@ namespace UnityEngine
         public static void DeleteKey(string key)
         {
             Prefs.Remove(key);
-            Save();
-        }
-
-        public static void DeleteAll()
-        {
-            Prefs.Clear();
             Save();
         }
 

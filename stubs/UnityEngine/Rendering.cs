@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine: cameras, materials, meshes and renderers as plain state; Render fills and runs image effects.
+// Stand-in for UnityEngine: cameras, materials, meshes and renderers as plain state; Render fills
+// and runs image effects.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -45,7 +46,6 @@ namespace UnityEngine
         public void SetInt(string name, int value) => m_Props[name] = (float)value;
         public int GetInt(string name) => (int)Get<float>(name);
         public void SetVector(string name, Vector4 value) => m_Props[name] = value;
-        public Vector4 GetVector(string name) => Get<Vector4>(name);
         public void SetTexture(string name, Texture value) => m_Props[name] = value;
         public Texture GetTexture(string name) => Get<Texture>(name);
 
@@ -66,18 +66,18 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Renders into its target texture: a clear with the background colour, then the image effects.</summary>
+    /// <summary>
+    /// Renders into its target texture: a clear with the background colour, then the image effects.
+    /// </summary>
     public class Camera : Behaviour
     {
         [SerializeField] RenderTexture m_TargetTexture;
         [SerializeField] Color m_BackGroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
         [SerializeField] CameraClearFlags m_ClearFlags = CameraClearFlags.Skybox;
-        [SerializeField] float m_Depth;
 
         public RenderTexture targetTexture { get => m_TargetTexture; set => m_TargetTexture = value; }
         public Color backgroundColor { get => m_BackGroundColor; set => m_BackGroundColor = value; }
         public CameraClearFlags clearFlags { get => m_ClearFlags; set => m_ClearFlags = value; }
-        public float depth { get => m_Depth; set => m_Depth = value; }
 
         public static Camera main
         {
@@ -164,7 +164,6 @@ namespace UnityEngine
     {
         [SerializeField] Mesh m_Mesh;
 
-        public Mesh sharedMesh { get => m_Mesh; set => m_Mesh = value; }
         public Mesh mesh { get => m_Mesh ??= new Mesh(); set => m_Mesh = value; }
     }
 
@@ -173,19 +172,11 @@ namespace UnityEngine
     {
         public Vector3[] vertices { get; set; } = new Vector3[0];
         public int[] triangles { get; set; } = new int[0];
-        public Vector2[] uv { get; set; } = new Vector2[0];
-        public Vector3[] normals { get; set; } = new Vector3[0];
-
-        public void RecalculateNormals() { }
-
-        public void RecalculateBounds() { }
 
         public void Clear()
         {
             vertices = new Vector3[0];
             triangles = new int[0];
-            uv = new Vector2[0];
-            normals = new Vector3[0];
         }
     }
 

@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine: the frame loop (Runtime, stand-in only), Time, Input, Application, Debug, attributes,
-// coroutines and yield instructions.
+// Stand-in for UnityEngine: the frame loop (Runtime, stand-in only), Time, Input, Application,
+// Debug, attributes, coroutines and yield instructions.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -165,7 +165,6 @@ public static class Runtime
 public static class Time
 {
     public static float time => (float)Runtime.s_Time;
-    public static float unscaledTime => (float)Runtime.s_Unscaled;
     public static float deltaTime { get; internal set; }
     public static float unscaledDeltaTime { get; internal set; }
     public static float timeScale { get; set; } = 1;
@@ -189,7 +188,6 @@ public static class Input
 {
     public static bool GetKey(KeyCode key) => Runtime.s_Keys.Contains(key);
     public static bool GetKeyDown(KeyCode key) => Runtime.s_Keys.Contains(key);
-    public static bool GetKeyUp(KeyCode key) => false;
     public static void Press(params KeyCode[] keys) => Runtime.s_Keys.UnionWith(keys);
 }
 
@@ -274,33 +272,20 @@ public static class Debug
     public static void LogError(object message) => Write("Error: ", Text(message), null, LogType.Error);
     public static void LogException(Exception exception)
         => Write("Exception: ", exception.GetType().Name + ": " + exception.Message, exception.StackTrace ?? "", LogType.Exception);
-    public static void LogFormat(string format, params object[] args) => Log(string.Format(CultureInfo.InvariantCulture, format, args));
     public static void LogWarningFormat(string format, params object[] args) => LogWarning(string.Format(CultureInfo.InvariantCulture, format, args));
-    public static void LogErrorFormat(string format, params object[] args) => LogError(string.Format(CultureInfo.InvariantCulture, format, args));
 }
 
 public sealed class SerializeField : Attribute { }
-public sealed class HideInInspector : Attribute { }
 public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
 public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
-public class TextAreaAttribute : Attribute { }
-public class SpaceAttribute : Attribute { }
 public sealed class ExecuteInEditMode : Attribute { }
-public sealed class DisallowMultipleComponent : Attribute { }
 public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
-public sealed class RequireComponent : Attribute { public RequireComponent(Type requiredComponent) { } }
 public sealed class RangeAttribute : Attribute
 {
     public readonly float min, max;
     public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
 }
-public enum RuntimeInitializeLoadType { AfterSceneLoad, BeforeSceneLoad }
-
-public sealed class RuntimeInitializeOnLoadMethodAttribute : Attribute
-{
-    public RuntimeInitializeOnLoadMethodAttribute() { }
-    public RuntimeInitializeOnLoadMethodAttribute(RuntimeInitializeLoadType loadType) { }
-}
+public sealed class RuntimeInitializeOnLoadMethodAttribute : Attribute { }
 
 /// <summary>Base of the values a coroutine may yield to wait.</summary>
 public class YieldInstruction { }

@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.SceneManagement (SceneManager) and UnityEngine.Serialization (FormerlySerializedAs).
+// Stand-in for UnityEngine.SceneManagement (SceneManager) and UnityEngine.Serialization
+// (FormerlySerializedAs).
 using System;
 
 namespace UnityEngine.SceneManagement
@@ -7,7 +8,6 @@ namespace UnityEngine.SceneManagement
     public static class SceneManager
     {
         public static void LoadScene(int sceneBuildIndex) => Runtime.s_LoadAfter = Time.frameCount + (Runtime.s_InFrame ? 0 : 1);
-        public static void LoadScene(string sceneName) => LoadScene(0);
     }
 }
 

@@ -55,7 +55,10 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>A texture whose pixels scripts read and write; encodes to PNG, takes its size from PNG/JPEG data.</summary>
+    /// <summary>
+    /// A texture whose pixels scripts read and write; encodes to PNG, takes its size from PNG/JPEG
+    /// data.
+    /// </summary>
     public class Texture2D : Texture
     {
         static uint[] s_Crc;
@@ -68,24 +71,6 @@ namespace UnityEngine
         {
             SetSize(width, height);
             format = textureFormat;
-        }
-
-        public Color GetPixel(int x, int y)
-        {
-            int i = (Math.Clamp(y, 0, height - 1) * width + Math.Clamp(x, 0, width - 1)) * 4;
-            return new Color32(data[i], data[i + 1], data[i + 2], data[i + 3]);
-        }
-
-        public void SetPixel(int x, int y, Color color)
-        {
-            if (x < 0 || y < 0 || x >= width || y >= height)
-                return;
-            Color32 c = color;
-            int i = (y * width + x) * 4;
-            data[i] = c.r;
-            data[i + 1] = c.g;
-            data[i + 2] = c.b;
-            data[i + 3] = c.a;
         }
 
         public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps = true)
@@ -200,7 +185,9 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>A texture cameras render into; `active` is what Texture2D.ReadPixels reads.</summary>
+    /// <summary>
+    /// A texture cameras render into; `active` is what Texture2D.ReadPixels reads.
+    /// </summary>
     public class RenderTexture : Texture
     {
         public static RenderTexture active { get; set; }
@@ -213,8 +200,6 @@ namespace UnityEngine
         }
 
         public bool Create() => true;
-
-        public void Release() => SetSize(width, height);
     }
 
     /// <summary>A rectangle of a texture, shown by UI images.</summary>

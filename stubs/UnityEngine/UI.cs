@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.UI: the widgets as plain state with their events (nothing is drawn or laid out).
+// Stand-in for UnityEngine.UI: the widgets as plain state with their events (nothing is drawn or
+// laid out).
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
@@ -302,14 +303,8 @@ namespace UnityEngine.UI
     /// <summary>Size hints for a layout group (-1: not set).</summary>
     public class LayoutElement : UIBehaviour
     {
-        [SerializeField] float m_MinWidth = -1;
         [SerializeField] float m_MinHeight = -1;
-        [SerializeField] float m_PreferredWidth = -1;
-        [SerializeField] float m_PreferredHeight = -1;
 
-        public virtual float minWidth { get => m_MinWidth; set => m_MinWidth = value; }
         public virtual float minHeight { get => m_MinHeight; set => m_MinHeight = value; }
-        public virtual float preferredWidth { get => m_PreferredWidth; set => m_PreferredWidth = value; }
-        public virtual float preferredHeight { get => m_PreferredHeight; set => m_PreferredHeight = value; }
     }
 }

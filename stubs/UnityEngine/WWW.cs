@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine: WWW downloads (http(s) sent to $WWW_SERVER, file:// read locally), forms, zip asset bundles.
+// Stand-in for UnityEngine: WWW downloads (http(s) sent to $WWW_SERVER, file:// read locally),
+// forms, zip asset bundles.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -10,7 +11,9 @@ using System.Web;
 
 namespace UnityEngine
 {
-    /// <summary>A download; yield it to wait until it is done. http(s) goes to $WWW_SERVER/host/path.</summary>
+    /// <summary>
+    /// A download; yield it to wait until it is done. http(s) goes to $WWW_SERVER/host/path.
+    /// </summary>
     public class WWW : CustomYieldInstruction, IDisposable
     {
         static readonly HttpClient s_Client = new HttpClient();
@@ -68,8 +71,6 @@ namespace UnityEngine
         }
 
         public static WWW LoadFromCacheOrDownload(string url, int version) => new WWW(url);
-
-        public static string EscapeURL(string s) => HttpUtility.UrlEncode(s);
 
         public static string UnEscapeURL(string s) => Uri.UnescapeDataString(s);
 
@@ -141,11 +142,11 @@ namespace UnityEngine
         public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString(System.Globalization.CultureInfo.InvariantCulture));
 
         public byte[] data => Encoding.UTF8.GetBytes(m_Data.ToString());
-
-        public Dictionary<string, string> headers => new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } };
     }
 
-    /// <summary>A zip of assets: .xml/.txt/.json entries load as TextAssets, others as inactive GameObjects.</summary>
+    /// <summary>
+    /// A zip of assets: .xml/.txt/.json entries load as TextAssets, others as inactive GameObjects.
+    /// </summary>
     public class AssetBundle : Object
     {
         readonly List<KeyValuePair<string, byte[]>> m_Entries = new List<KeyValuePair<string, byte[]>>();
@@ -191,16 +192,6 @@ namespace UnityEngine
         }
 
         public AssetBundleRequest LoadAssetAsync(string name) => new AssetBundleRequest(LoadAsset(name));
-
-        public void Unload(bool unloadAllLoadedObjects)
-        {
-            if (unloadAllLoadedObjects)
-                foreach (Object o in m_Loaded.Values)
-                    if (o != null)
-                        Destroy(o);
-            m_Loaded.Clear();
-            m_Entries.Clear();
-        }
     }
 
     /// <summary>A finished asset load.</summary>

@@ -1,4 +1,5 @@
-// Stand-in for the uCPf colour picker package: its namespace is imported by the scripts, nothing of it is called.
+// Stand-in for the uCPf colour picker package: its namespace is imported by the scripts, nothing of
+// it is called.
 namespace uCPf
 {
 }

@@ -25,8 +25,8 @@ public static class BundleLoader
             yield break;
         }
 
-        // Two loads of the same URL started before either finishes both miss the cache, and the
-        // second Add throws on the duplicate key.
+        // Two loads of the same URL started before either finishes both miss the cache; the first
+        // to finish is kept.
         var www = WWW.LoadFromCacheOrDownload(bundleUrl, version);
         yield return www;
 
@@ -40,7 +40,8 @@ public static class BundleLoader
         {
             // The bundle is cached before okAction runs, so a callback that throws still leaves
             // the bundle reusable.
-            _bundles.Add(bundleUrl, www.assetBundle);
+            if (!_bundles.ContainsKey(bundleUrl))
+                _bundles.Add(bundleUrl, www.assetBundle);
             okAction(www.assetBundle);
         }
     }
@@ -66,7 +67,8 @@ public static class BundleLoader
         }
         else
         {
-            _bundles.Add(bundleUrl, www.assetBundle);
+            if (!_bundles.ContainsKey(bundleUrl))
+                _bundles.Add(bundleUrl, www.assetBundle);
             okAction(www.assetBundle, animInitAction);
         }
     }
@@ -92,7 +94,8 @@ public static class BundleLoader
         }
         else
         {
-            _bundles.Add(bundleUrl, www.assetBundle);
+            if (!_bundles.ContainsKey(bundleUrl))
+                _bundles.Add(bundleUrl, www.assetBundle);
             okAction(www.assetBundle, xmlInfo);
         }
     }
@@ -114,7 +117,8 @@ public static class BundleLoader
         }
         else
         {
-            _bundles.Add(bundleUrl, www.assetBundle);
+            if (!_bundles.ContainsKey(bundleUrl))
+                _bundles.Add(bundleUrl, www.assetBundle);
             okAction(www.assetBundle, animId);
         }
     }
@@ -146,7 +150,8 @@ public static class BundleLoader
         }
         else
         {
-            _bundles.Add(bundleUrl, www.assetBundle);
+            if (!_bundles.ContainsKey(bundleUrl))
+                _bundles.Add(bundleUrl, www.assetBundle);
             okAction(www.assetBundle, animId, loadedAction);
         }
     }
@@ -175,7 +180,8 @@ public static class BundleLoader
         }
         else
         {
-            _bundles.Add(bundleUrl, www.assetBundle);
+            if (!_bundles.ContainsKey(bundleUrl))
+                _bundles.Add(bundleUrl, www.assetBundle);
             okAction(www.assetBundle, animId, loadedAction);
         }
     }

@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -149,15 +150,15 @@ public class CameraController : MonoBehaviour
     {
         if (controller != null)
         {
-            // float.Parse throws on empty or non-numeric text and reads it using the current
-            // culture's decimal separator.
-            controller.SetBlurBeginTimeChangingAction(amount => { effect.data.blurBeginTime = float.Parse(amount); });
-            controller.SetBlurTimeChangingAction(amount => { effect.data.blurTime = float.Parse(amount); });
-            controller.SetBlurDurationChangingAction(amount => { effect.data.blurDuration = float.Parse(amount); });
-            controller.SetClearTimeChangingAction(amount => { effect.data.unblurTime = float.Parse(amount); });
+            // float.Parse throws on empty or non-numeric text and reads a decimal point whatever
+            // the culture.
+            controller.SetBlurBeginTimeChangingAction(amount => { effect.data.blurBeginTime = float.Parse(amount, CultureInfo.InvariantCulture); });
+            controller.SetBlurTimeChangingAction(amount => { effect.data.blurTime = float.Parse(amount, CultureInfo.InvariantCulture); });
+            controller.SetBlurDurationChangingAction(amount => { effect.data.blurDuration = float.Parse(amount, CultureInfo.InvariantCulture); });
+            controller.SetClearTimeChangingAction(amount => { effect.data.unblurTime = float.Parse(amount, CultureInfo.InvariantCulture); });
 
-            // uint.Parse throws on negative values as well as non-numbers.
-            controller.SetCountChangingAction(amount => { effect.data.count = uint.Parse(amount); });
+            // An empty, negative or non-numeric count gives 0 cycles.
+            controller.SetCountChangingAction(amount => { uint count; uint.TryParse(amount, out count); effect.data.count = count; });
 
         }
         else

@@ -57,9 +57,11 @@ public class CategoriesControllerNew : MonoBehaviour
     private AnimationCategories.Categories DeXMLCategories(string path)
     {
         XmlSerializer serializer = new XmlSerializer(typeof(AnimationCategories.Categories));
-        FileStream stream = new FileStream(path, FileMode.Open);
-        AnimationCategories.Categories categories = serializer.Deserialize(stream) as AnimationCategories.Categories;
-        stream.Close();
+        AnimationCategories.Categories categories;
+        using (FileStream stream = new FileStream(path, FileMode.Open))
+        {
+            categories = serializer.Deserialize(stream) as AnimationCategories.Categories;
+        }
 
         return categories;
     }

@@ -22,8 +22,9 @@ public class CategoryPanelEvents : MonoBehaviour
     {
         holder.CategoriesPanel.SetActive(false);
         holder.CategoryBundlesPanel.SetActive(true);
-        // A new listener is added on every click and none are removed, so one press of
-        // DeleteCategory runs Delete once for each category opened before.
+        // The listener of the category opened before is removed, so DeleteCategory deletes only
+        // this one.
+        holder.DeleteCategory.onClick.RemoveAllListeners();
         holder.DeleteCategory.onClick.AddListener(() => { loader.Delete(CategoryName); });
         loader.LoadBundlesFromCategory(CategoryName);        
     }

@@ -32,6 +32,11 @@ public class CrashReporter : MonoBehaviour
         Application.logMessageReceived += CaptureLog;
     }
 
+    void OnDestroy()
+    {
+        Application.logMessageReceived -= CaptureLog;
+    }
+
     private void CaptureLog(string condition, string stacktrace, LogType type)
     {
         // Newest entries are prepended, so the log reads most recent first; the text is never

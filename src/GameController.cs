@@ -473,15 +473,14 @@ public class GameController : MonoBehaviour {
     public static string GetLastMediaFolderPath(KnownFolder defaultKnownFolder)
     {
         // The in-memory value wins. After a restart the static field is empty, so the value stored
-        // in PlayerPrefs is used, and the known folder is the last resort.
+        // in PlayerPrefs is used, and the known folder itself is the last resort.
         var path = string.IsNullOrEmpty(lastMediaPath) ? PlayerPrefs.GetString(LAST_MEDIA_PATH_KEY, string.Empty) : lastMediaPath;
         if (string.IsNullOrEmpty(path))
         {
-            path = FileOperations.GetPath(defaultKnownFolder);
+            return FileOperations.GetPath(defaultKnownFolder);
         }
-        // Drops the last path segment and keeps the trailing separator. For example,
-        // "C:/Media/clip.mp4" becomes "C:/Media/". A folder path also loses its own last folder
-        // name.
+        // Drops the file name and keeps the trailing separator. For example, "C:/Media/clip.mp4"
+        // becomes "C:/Media/".
         var fileName = System.IO.Path.GetFileName(path);
         var index = path.LastIndexOf(fileName);
         path = path.Remove(index);

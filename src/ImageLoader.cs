@@ -19,12 +19,12 @@ public class ImageLoader : MonoBehaviour
     private Texture2D GetLogoByPathOld(string path)
     {
 		string _path = CopyImageTexture (path);
-		path = "///" + _path;
+		path = _path;
 
 		Debug.Log ("Opened image ending path: " + path);
 		Texture2D texture = new Texture2D(0, 0);
 		byte[] texBytes;
-		WWW link = new WWW("file:" + path);
+		WWW link = new WWW("file:///" + path);
 		Texture2D webInput = null;
 
 		if (File.Exists (path)) {
@@ -76,12 +76,10 @@ public class ImageLoader : MonoBehaviour
 
 	private Texture2D GetLogoByPath(string path)
 	{
-		path = "///" + path;
-
 		Debug.Log ("Opened image ending path: " + path);
 		Texture2D texture = new Texture2D(0, 0);
 		byte[] texBytes;
-		WWW link = new WWW("file:" + path);
+		WWW link = new WWW("file:///" + path);
 		Texture2D webInput = null;
 
 		// Returns null when the file is missing rather than an empty texture.

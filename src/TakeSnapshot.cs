@@ -50,13 +50,14 @@ public class TakeSnapshot : MonoBehaviour
 		snapshot.ReadPixels(new Rect(0, 0, camera.targetTexture.width, camera.targetTexture.height), 0, 0);
 		
 		byte[] bytes = snapshot.EncodeToPNG();
+		Destroy(snapshot);
 		
 		string filepath = FileOperations.Save("Choose where to save snapshot", LastSnapshotPath, FileType.Images, defaultName);
 		// Strip the URL scheme so File.WriteAllBytes gets a plain file path.
 		filepath = filepath.Replace("file://", string.Empty);
-		LastSnapshotPath = filepath;
 
 		if(!string.IsNullOrEmpty(filepath)) {
+			LastSnapshotPath = filepath;
 	        File.WriteAllBytes(filepath, bytes);
 		}
 		Debug.Log(string.Format("Snapthot saved to [{0}]", filepath));

@@ -147,9 +147,8 @@ public class TreeCategoriesController : MonoBehaviour
             height += Parent.GetChild(i).gameObject.GetComponent<LayoutElement>().minHeight;
         }
 
-        // Adds spacing × childCount, then subtracts 1 height unit, not one gap: 3 rows of 40 with
-        // spacing 5 give 120 + 15 − 1 = 134.
-        height += Parent.GetComponent<VerticalLayoutGroup>().spacing * Parent.childCount - 1;
+        // Adds one gap between each two rows: 3 rows of 40 with spacing 5 give 120 + 10 = 130.
+        height += Parent.GetComponent<VerticalLayoutGroup>().spacing * (Parent.childCount - 1);
 
         RectTransform rt = Parent.GetComponent<RectTransform>();
         rt.sizeDelta= new Vector2(rt.sizeDelta.x, height);

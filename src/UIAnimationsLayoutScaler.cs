@@ -49,8 +49,8 @@ public class UIAnimationsLayoutScaler : MonoBehaviour
 
     public void ResizeAnimations()
     {
-        // Treats each child as a row, unlike the rounded-up row count used in Start.
-        int animCount = transform.childCount;
+        // The rounded-up row count, as in Start.
+        int animCount = transform.childCount / HorisontalAnimCount + (transform.childCount % HorisontalAnimCount > 0 ? 1 : 0);
 
         float _spacingY = GetComponent<GridLayoutGroup>().spacing.y;
         float _sizeDiffY = GetComponent<GridLayoutGroup>().cellSize.y;

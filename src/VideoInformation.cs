@@ -15,9 +15,9 @@ public class VideoInformation
 	public void ParseData(string info)
 	{
 		//dispose and convert the duration time  
-		string temp = Regex.Replace(info, "^.*Duration\\:\\s*", string.Empty, RegexOptions.Multiline);
+		string temp = Regex.Replace(info, "^.*?Duration\\:\\s*", string.Empty, RegexOptions.Singleline);
 
-		if(!string.IsNullOrEmpty(temp))
+		if(Regex.IsMatch(temp, "^[0-9]+:[0-9]+:[0-9.]+"))
 		{
 			string[] durationSplit = Regex.Split(temp, ",");
 			string[] times = Regex.Split(durationSplit[0], ":");
@@ -27,7 +27,7 @@ public class VideoInformation
 
 		// Searches only the text left after the duration strip, so the Video line must follow
 		// Duration.
-		temp = Regex.Replace(temp, "^.*Video\\:\\s*", string.Empty, RegexOptions.Multiline);
+		temp = Regex.Replace(temp, "^.*?Video\\:\\s*", string.Empty, RegexOptions.Singleline);
 		if (!string.IsNullOrEmpty (temp)) 
 		{
 			string[] videoInfoSplit = Regex.Split (temp, " ");

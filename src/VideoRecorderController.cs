@@ -41,6 +41,7 @@ public class VideoRecorderController : MonoBehaviour {
 			// The camera must go back to its normal target before the video is built, or the
 			// screen keeps rendering into the off-screen texture.
 			CameraController.Instance.RevertTextureToRender();
+			_rt.Release();
 			if(_videoRenderCoroutine != null) {	
 				StopCoroutine(_videoRenderCoroutine);
 				_videoRenderCoroutine = null;
@@ -70,9 +71,13 @@ public class VideoRecorderController : MonoBehaviour {
 
 	/// <summary>
 	/// Abandons a recording without building a video, discarding captured frames and restoring the
-	/// normal frame rate.
+	/// normal frame rate and, for a running recording, the camera's normal target.
 	/// </summary>
 	public void ExitRecord() { 
+		if (_recording) {
+			CameraController.Instance.RevertTextureToRender();
+			_rt.Release();
+		}
 		_recording = false;
 		if(_videoRenderCoroutine != null) {	
 			StopCoroutine(_videoRenderCoroutine);
@@ -135,7 +140,6 @@ public class VideoRecorderController : MonoBehaviour {
 		_frameNum = 0;
 		// Rounded to whole frames, e.g. 2.5 s at 24 fps gives 60.
 		_frameCount = (int)Mathf.RoundToInt(time*framerate);
-		_rt = new RenderTexture(_width, _height, 24);
 		_tex = new Texture2D(_width, _height, TextureFormat.ARGB32, false);
 		// Clears frames left by an earlier run so the encoder does not pick up stale images.
 		DeleteAllImagesFromTemporaryDirectory();

@@ -74,8 +74,10 @@ public class VideoResolutionController : MonoBehaviour
     /// </summary>
     public void OnEndChangeWidth(string inputValue)
     {
-        // Convert throws on text that is not a number, so this relies on the field's content type.
-        int size = System.Convert.ToInt32(inputValue);
+        // Text that is not a number, such as an empty field, counts as 0 and is clamped to the
+        // minimum.
+        int size;
+        int.TryParse(inputValue, out size);
 
         size = Mathf.Clamp(size, minSquareSize, maxSquareSize);
 

@@ -75,6 +75,7 @@ public class YouZingUIController : MonoBehaviour
 			// the page already built.
 			if(!_pageLoaded)
 			{
+				_pageLoaded = true;
 				LoadProfile();
 				LoadNextDesignes();
 			}
@@ -197,6 +198,7 @@ public class YouZingUIController : MonoBehaviour
 			// compares against.
 			_imagesCoroutines.Add (StartCoroutine (_imagesLoader.LoadDesignImage (design, AddDesingToUI)));
 		}
+		CheckImagesLoading ();
 	}
 
 	private void DestroyDesignImages ()
@@ -226,8 +228,8 @@ public class YouZingUIController : MonoBehaviour
 
 	private void CheckImagesLoading()
 	{
-		// Hides the spinner once every started image has arrived; a failed image that never calls
-		// back leaves it showing, and an empty page never hides it.
+		// Hides the spinner once every started image has arrived, or at once for an empty page; a
+		// failed image that never calls back leaves it showing.
 		if (_loadedImages == _imagesCoroutines.Count) 
 		{
 			Loading.SetActive (false);

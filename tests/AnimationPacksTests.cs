@@ -15,8 +15,9 @@ namespace Tests
         {
             using (var s = new Scene())
             {
-                ((IDictionary)typeof(BundleLoader).GetField("_bundles", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+                ClearBundles();
                 Runtime.Frame();
+                Assert.Equal(120, ((RectTransform)GameObject.Find("AnimationsGrid").transform).sizeDelta.y);
                 s.Until(() => Scene.Get<Button>("Spin/Download").interactable);
                 Assert.False(Scene.Get<Button>("Spin").interactable);
                 s.Run("click Spin/Download");
@@ -40,6 +41,7 @@ namespace Tests
             {
                 PlayerPrefs.SetInt(Version + "Spin", 1);
                 PlayerPrefs.SetInt(Version + "Bounce", 1);
+                ClearBundles();
                 Runtime.Reset();
                 Runtime.Boot();
                 Runtime.Frame();
@@ -50,7 +52,16 @@ namespace Tests
                 Assert.False(Scene.Get<Image>("Bounce/Download").enabled);
                 Assert.True(Scene.Get<Button>("Bounce").interactable);
                 Assert.Equal(-1, Scene.Get<UIAnimController>("Bounce").AnimNum);
+                // Two clicks before the first download ends: selecting the tile and updating it.
+                Scene.Get<UIAnimController>("Spin").LoadXml();
+                Scene.Get<UIAnimController>("Spin").DownloadBtnClick();
+                s.Until(() => PlayerPrefs.GetInt(Version + "Spin") == 2, 5);
             }
+        }
+
+        static void ClearBundles()
+        {
+            ((IDictionary)typeof(BundleLoader).GetField("_bundles", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
         }
     }
 }

@@ -127,6 +127,13 @@ namespace Tests
                 s.Run("click Bundles", "click DeleteBundleCategory");
                 Assert.DoesNotContain("Moves", File.ReadAllText(file));
                 Assert.Equal(string.Empty, Children("BundleCategoryTiles"));
+                File.WriteAllText(file, "<categories><category name=\"A\" info=\"\" style=\"0\" /><category name=\"B\" info=\"\" style=\"0\" /></categories>");
+                Runtime.Reset();
+                Runtime.Boot();
+                Runtime.Frame();
+                s.Run("click AnimationsTab", "click Bundles", "click BundleCategoryTile(Clone)", "click DeleteBundleCategory", "click BundleCategoryTile(Clone)", "click DeleteBundleCategory");
+                Assert.DoesNotContain("category", File.ReadAllText(file));
+                Assert.Null(GameObject.Find("ErrorBox"));
             }
         }
     }

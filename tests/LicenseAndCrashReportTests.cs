@@ -66,6 +66,10 @@ namespace Tests
                 Assert.Null(GameObject.Find("ErrorBox"));
                 Assert.Null(GameObject.Find("EffectsPanel"));
                 Assert.Single(Runtime.Roots, root => root.name == "GameController");
+                s.Run("click EffectsTab", "type BlurBegin abc");
+                s.Until(() => File.ReadAllLines(folder + "reporter.log").Length >= 2);
+                s.Run("wait 0.5");
+                Assert.Equal(2, File.ReadAllLines(folder + "reporter.log").Length);
             }
         }
 

@@ -54,25 +54,42 @@ namespace Tests
                 Assert.True(movie.isPlaying);
                 s.Run("wait 1");
                 Assert.False(movie.isPlaying);
+                Ffmpeg("-f lavfi -i testsrc=d=1:s=160x120 " + dir + "/small.mp4");
+                s.Run("click FrontVideoLayer/Video => " + dir + "/small.mp4");
+                s.Until(() => plane.GetComponent<Renderer>().sharedMaterial.mainTexture != movie);
+                Assert.Contains("160x120", Ffmpeg("-i " + s.PersistentPath + "/foregroundVideo_alpha.ogv"));
             }
         }
 
         [Fact]
-        public void ProbeAndConversionErrorsShowTheErrorBoxAndUnlockTheControls()
+        public void ProbeConversionAndMissingEncoderErrorsShowTheErrorBoxAndUnlockTheControls()
         {
             using (var s = new Scene())
             {
                 string dir = Temp(s);
                 File.WriteAllText(dir + "/notavideo.mp4", "hello");
+                File.WriteAllText(dir + "/notaudio.mp3", "hello");
                 Ffmpeg("-f lavfi -i sine=d=1 " + dir + "/tone.mp3");
+                Ffmpeg("-f lavfi -i testsrc=d=1 " + dir + "/clip.mp4");
                 s.Run("click BackgroundLayer/Video => " + dir + "/notavideo.mp4");
                 Assert.Contains("Video import error", s.Run("show ErrorBox"));
                 Assert.Equal("", Locked());
                 s.Run("click ErrorBox/Ok", "click BackgroundLayer/Video => " + dir + "/tone.mp3");
                 s.Until(() => GameObject.Find("ErrorBox") != null);
+                Assert.Contains("does not contain any stream", Scene.Get<Text>("ErrorBox/Message").text);
                 Assert.Equal("", Locked());
                 Assert.Null(GameObject.Find("Converting"));
                 Assert.Null(Scene.Get<Renderer>("BackgroundPlane").sharedMaterial.mainTexture);
+                s.Run("click ErrorBox/Ok", "click SelectAudio => " + dir + "/notaudio.mp3");
+                s.Until(() => GameObject.Find("ErrorBox") != null);
+                Assert.Equal("Audio convert error!", Scene.Get<Text>("ErrorBox/Title").text);
+
+                File.Delete(s.DataPath + "/StreamingAssets/Plugins/OSX/ffmpeg");
+                s.Run("click ErrorBox/Ok", "click SelectAudio => " + dir + "/tone.mp3");
+                Assert.Equal("Audio convert error!", Scene.Get<Text>("ErrorBox/Title").text);
+                s.Run("click ErrorBox/Ok", "click BackgroundLayer/Video => " + dir + "/clip.mp4");
+                Assert.Equal("Video import error", Scene.Get<Text>("ErrorBox/Title").text);
+                Assert.Equal("", Locked());
             }
         }
 
@@ -105,7 +122,7 @@ namespace Tests
                 Assert.Contains("Audio: vorbis", Ffmpeg("-i " + s.PersistentPath + "/audio.ogg"));
                 s.Run("type Duration 1", "click Record", "pick Resolution 2", "click Render => " + dir + "/out.mp4");
                 s.Until(() => GameObject.Find("RenderingVideoPopUp") != null, 120);
-                Assert.Contains("Audio:", Ffmpeg("-i " + dir + "/out.mp4"));
+                Assert.Matches("Duration: 00:00:01.00(.|\n)*Audio:", Ffmpeg("-i " + dir + "/out.mp4"));
                 s.Run("click ClearAudio");
                 Assert.Null(source.clip);
                 Assert.Equal("", Scene.Get<Text>("AudioFile").text);

@@ -1,4 +1,5 @@
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -29,21 +30,28 @@ namespace Tests
         }
 
         [Fact]
-        public void RenderWritesTheChosenSizeRateAndDurationThenShowsPopupAndNotification()
+        public void RenderWritesTheChosenSizeRateAndDurationThenShowsPopupAndNotificationAndAFailedOneTheErrorBox()
         {
+            CultureInfo culture = CultureInfo.CurrentCulture;
             using (var s = new Scene())
             try
             {
+                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+                s.Run("type Duration 1.5", "click Record", "click Render => " + Temp(s) + "/missing/out.mp4");
+                s.Until(() => GameObject.Find("ErrorBox") != null, 120);
+                Assert.Equal("Render Error", Scene.Get<Text>("ErrorBox/Title").text);
+                Assert.Null(GameObject.Find("RenderingVideoPopUp"));
                 string video = Temp(s) + "/out.mp4";
-                s.Run("type Duration 1", "click Record", "pick Resolution 2", "pick Framerate 0", "click Render => " + video);
+                s.Run("click ErrorBox/Ok", "click Record", "pick Resolution 2", "pick Framerate 0", "click Render => " + video);
                 Assert.Null(GameObject.Find("RecordingMenu"));
                 Rendered(s);
                 Assert.Equal(video, VideoExportController.LastRenderPath);
                 Assert.Contains("Rendering of your video is finished", s.Run("show Notifications"));
-                Assert.Matches("Duration: 00:00:01.00(.|\n)*854x480.* 24 fps", Ffmpeg("-i " + video));
+                Assert.Matches("Duration: 00:00:01.50(.|\n)*854x480.* 24 fps", Ffmpeg("-i " + video));
             }
             finally
             {
+                CultureInfo.CurrentCulture = culture;
                 VideoExportController.LastRenderPath = string.Empty;
             }
         }

@@ -28,6 +28,8 @@ namespace Tests
                 Assert.NotNull(GameObject.Find("UseAsLogo"));
                 s.Run("click UseAsLogoButton");
                 Assert.Null(GameObject.Find("UseAsLogo"));
+                s.Run("click YouzignDesigns/Next");
+                s.Until(() => Designs == 0 && GameObject.Find("YouzignDesigns/Loading") == null, 5);
                 s.Run("click Logout", "click Youzign");
                 Assert.NotNull(GameObject.Find("YouzignLogin"));
                 Assert.Null(GameObject.Find("YouzignDesigns"));

@@ -37,8 +37,8 @@ namespace FFMPEG
 				_ffmpegPath = FfmpegMain.InitializeFfmpegPath ();
 				UnityEngine.Debug.Log ("Audio Convert Parameters - " + _ffmpegPath + " " + ffmpeg_params);
 
-				// The process field is shared, so a second conversion before the first finishes
-				// replaces it.
+				// The coroutine gets this conversion's own process, so a second conversion before the
+				// first finishes does not replace it.
 				ffmpeg = new Process ();
 				ffmpeg.StartInfo.FileName = _ffmpegPath;
 				ffmpeg.StartInfo.Arguments = ffmpeg_params;
@@ -46,9 +46,9 @@ namespace FFMPEG
 				ffmpeg.StartInfo.CreateNoWindow = true;
 				ffmpeg.StartInfo.Verb = "runas";
 
-				// Start errors happen inside the coroutine, outside this try, so they never reach
-				// errorAction.
-				StartCoroutine (HandleConvertingProcess (okAction, mp3Path));
+				// Started here, so start errors reach errorAction.
+				ffmpeg.Start();
+				StartCoroutine (HandleConvertingProcess (ffmpeg, okAction, errorAction, mp3Path));
 			}
 			catch (System.Exception ex)
 			{
@@ -56,16 +56,19 @@ namespace FFMPEG
 			}
 		}
 
-		private IEnumerator HandleConvertingProcess (UnityAction<string> okAction, string filePath)
+		private IEnumerator HandleConvertingProcess (Process ffmpeg, UnityAction<string> okAction, UnityAction<string> errorAction, string filePath)
 		{
-			ffmpeg.Start();
 			while (!ffmpeg.HasExited)
 			{
 				yield return new WaitForSeconds (0.1f);
 				ffmpeg.Refresh ();
 			}
-			// Reports the source mp3 path, not the ogg path, and runs whatever the exit code was.
-			okAction.Invoke (filePath);
+			// Reports the source mp3 path, which the caller keeps as the chosen file, and only when
+			// the encoder succeeded.
+			if (ffmpeg.ExitCode == 0)
+				okAction.Invoke (filePath);
+			else
+				errorAction.Invoke ("ffmpeg exit code " + ffmpeg.ExitCode);
 		}
 	}
 }

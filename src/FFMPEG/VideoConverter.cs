@@ -78,6 +78,7 @@ namespace FFMPEG
 
 			streamsProbe.CancelOutputRead ();
 			streamsProbe.CancelErrorRead ();
+			streamsProbe.Dispose ();
 
 			// Any text on the error stream counts as failure, even if valid JSON was also written.
 			if(string.IsNullOrEmpty(streamsProbeErrorOutput))
@@ -115,7 +116,7 @@ namespace FFMPEG
 
 			// Builds a mask video: a split copy is forced to black and overlaid by a copy forced
 			// to white, so the result comes from the rgba input's alpha.
-			string alpha_params =	string.Format (" -i \"{0}\" -codec:v libtheora -qscale:v 10 " +
+			string alpha_params =	string.Format (" -y -i \"{0}\" -codec:v libtheora -qscale:v 10 " +
 													"-b 9000k -vf \"" +
 													"[in] format=rgba, " +
 													"split [T1], fifo, lutrgb=r=minval:g=minval:b=minval, [T2] " +
@@ -133,8 +134,9 @@ namespace FFMPEG
 				ffmpeg.StartInfo.RedirectStandardOutput = true;
 				ffmpeg.StartInfo.RedirectStandardError = true;
 				ffmpeg.OutputDataReceived += OnFFMPEGOutDataRecived;
-				// Both streams feed the same buffer, and it is never cleared between conversions.
+				// Both streams feed the same buffer, which is cleared for each conversion.
 				ffmpeg.ErrorDataReceived += OnFFMPEGOutDataRecived;
+				ffmpeg_output = string.Empty;
 
 				alpha = new Process ();
 				alpha.StartInfo.FileName = _ffmpegPath;
@@ -143,9 +145,11 @@ namespace FFMPEG
 				alpha.StartInfo.CreateNoWindow = true;
 				alpha.StartInfo.Verb = "runas";
 
-				// Process start happens inside the coroutine, so its failures bypass the catch
-				// below.
-				convertingHandle = StartCoroutine (HandleConvertingProcess(okAction, data));
+				// Started here, so start failures reach the catch below.
+				ffmpeg.Start();
+				ffmpeg.BeginOutputReadLine ();
+				ffmpeg.BeginErrorReadLine ();
+				convertingHandle = StartCoroutine (HandleConvertingProcess(okAction, errorAction, data));
 			}
 			catch (System.Exception ex)
 			{
@@ -155,19 +159,20 @@ namespace FFMPEG
 
 		private void OnFFMPEGOutDataRecived (object sender, DataReceivedEventArgs args)
 		{
-			ffmpeg_output += args.Data;
+			// The two streams call back on different threads.
+			lock (this)
+				ffmpeg_output += args.Data;
 		}
 
-		private IEnumerator HandleConvertingProcess(UnityAction<string, ProbeInfo> okAction, ConvertVideoData data)
+		private IEnumerator HandleConvertingProcess(UnityAction<string, ProbeInfo> okAction, UnityAction<string> errorAction, ConvertVideoData data)
 		{
-			ffmpeg.Start();
-			ffmpeg.BeginOutputReadLine ();
-			ffmpeg.BeginErrorReadLine ();
 			while (!ffmpeg.HasExited)
 			{
 				yield return new WaitForSeconds (0.1f);
 				ffmpeg.Refresh ();
 			}
+			// Returns once the last output lines have reached the buffer.
+			ffmpeg.WaitForExit ();
 			ffmpeg.CancelOutputRead ();
 			ffmpeg.CancelErrorRead ();
 			// The alpha pass runs only after the main encode has fully exited and only if
@@ -183,8 +188,14 @@ namespace FFMPEG
 			}
 
 			UnityEngine.Debug.Log (ffmpeg_output);
-			// Reports success regardless of either process's exit code.
-			okAction.Invoke (data.resVideoPath, data.info);
+			// Reports success only when the video encode exited without an error.
+			bool converted = ffmpeg.ExitCode == 0;
+			ffmpeg.Dispose ();
+			alpha.Dispose ();
+			if (converted)
+				okAction.Invoke (data.resVideoPath, data.info);
+			else
+				errorAction.Invoke (ffmpeg_output);
 		}
 	}
 }

@@ -1,6 +1,7 @@
 using System.Diagnostics;
 using UnityEngine;
 using System;
+using System.Globalization;
 using UnityEngine.Events;
 
 namespace FFMPEG
@@ -14,12 +15,11 @@ namespace FFMPEG
 		public static string CreateVideoFromImages(CreateVideoParams param)
 		{
 			string videoType = GetVideoName(param.outVideoFolder, param.outVideoName, param.videoType);
-			// The -r before -i sets the input frame rate of the image sequence; -t caps output
-			// length in seconds.
-			string ffmpeg_params = " -y -r " + param.framerate + " -i \"" + FfmpegMain.EscapeArgument(param.imagesPath) + "/" + FfmpegMain.EscapeArgument(param.imagesFormat) + "\"" +
-														" -t "+ param.duration;
+			// The -r before -i sets the input frame rate of the image sequence; -t after the audio
+			// inputs caps output length in seconds.
+			string ffmpeg_params = " -y -r " + param.framerate.ToString(CultureInfo.InvariantCulture) + " -i \"" + FfmpegMain.EscapeArgument(param.imagesPath) + "/" + FfmpegMain.EscapeArgument(param.imagesFormat) + "\"";
 			string audioPath = ffmpeg_params + GetAudioFfmpegSettings(param.backAudioPath, param.frontAudioPath, 
-						param.audioPath) + videoType;
+						param.audioPath) + " -t "+ param.duration.ToString(CultureInfo.InvariantCulture) + videoType;
 			try 
 			{
 				_ffmpegPath = FfmpegMain.InitializeFfmpegPath ();
@@ -31,11 +31,13 @@ namespace FFMPEG
 				ffmpeg.StartInfo.UseShellExecute = false;
 				ffmpeg.StartInfo.CreateNoWindow = true;
 				ffmpeg.StartInfo.Verb = "runas";
-				// Blocks the caller until encoding ends; "Ok" means the process ran, not that it
-				// succeeded.
+				// Blocks the caller until encoding ends; "Ok" means the encoder exited without an
+				// error.
 				ffmpeg.Start ();
 				ffmpeg.WaitForExit ();
-				return "Ok";
+				int exitCode = ffmpeg.ExitCode;
+				ffmpeg.Dispose ();
+				return exitCode == 0 ? "Ok" : "ffmpeg exit code " + exitCode;
 			}
 			catch (System.Exception ex)
 			{

@@ -200,6 +200,9 @@ namespace UnityEngine
         }
 
         public bool Create() => true;
+
+        /// <summary>Frees the pixels; they are allocated again on the next use, as in Unity.</summary>
+        public void Release() => SetSize(width, height);
     }
 
     /// <summary>A rectangle of a texture, shown by UI images.</summary>

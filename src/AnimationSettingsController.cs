@@ -86,13 +86,11 @@ public class AnimationSettingsController : MonoBehaviour
     /// <returns></returns>
     public AnimationSettings GetAnimationSettings()
     {
-        AnimationSettings settings;
-        settings =  new AnimationSettings()
+        return new AnimationSettings()
         {
             FramerateName = VideoFramerate.options[VideoFramerate.value].text,
             ResolutionName = VideoResolution.options[VideoResolution.value].text
         };
-        return settings;
     }
 
     /// <summary>
@@ -415,13 +413,13 @@ public class AnimationSettingsController : MonoBehaviour
     {
         // Only persistent (inspector-assigned) listeners are switched off; listeners added in code
         // still fire.
-        for (int i = 0; i < Convert.ToInt32(listener.GetPersistentEventCount()); i++)
+        for (int i = 0; i < listener.GetPersistentEventCount(); i++)
             listener.SetPersistentListenerState(i, UnityEventCallState.Off);
     }
 
     static void StartAllInputFieldListener(InputField.OnChangeEvent listener)
     {
-        for (int i = 0; i < Convert.ToInt32(listener.GetPersistentEventCount()); i++)
+        for (int i = 0; i < listener.GetPersistentEventCount(); i++)
             listener.SetPersistentListenerState(i, UnityEventCallState.EditorAndRuntime);
     }
     #endregion

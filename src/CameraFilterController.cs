@@ -24,9 +24,8 @@ public class CameraFilterController : MonoBehaviour {
     }
 
 	public void Start () {
-        var Container = FilterSettingsContainer.sharedInstance;
         // Appends to the existing handler, so a second Start would deliver each change twice.
-        Container.onSettingsChanged = (UnityAction<FilterFieldDescription, string>)Delegate.Combine(Container.onSettingsChanged, new UnityAction<FilterFieldDescription, string>(this.dataChanged));
+        FilterSettingsContainer.sharedInstance.onSettingsChanged += dataChanged;
     }
 
     public void installFilter(string filterName)
@@ -91,7 +90,7 @@ public class CameraFilterController : MonoBehaviour {
                     {
                         var tex = LutTextureContainer.GetTextureByName(field.currentTexture2DValue);
                         info.SetValue(filter.script, tex);
-                        Type type = (filter.script).GetType();
+                        Type type = filter.script.GetType();
                         MethodInfo Convert = type.GetMethod("Convert");
                         Convert.Invoke(filter.script, new object[] { tex });
 
@@ -133,7 +132,7 @@ public class CameraFilterController : MonoBehaviour {
 
             Type type = Type.GetType(filterName);
             // AddComponent throws if the type is null or is not a component.
-            MonoBehaviour instance = (MonoBehaviour)(CameraController.Instance.BackgroundCamera.gameObject.AddComponent(type));
+            MonoBehaviour instance = (MonoBehaviour)CameraController.Instance.BackgroundCamera.gameObject.AddComponent(type);
             var infos = type.GetFields();
             foreach (var fieldInfo in infos)
             {
@@ -176,7 +175,7 @@ public class CameraFilterController : MonoBehaviour {
                         {
                             var tex = LutTextureContainer.GetTextureByName(fieldSettings.currentTexture2DValue);
                             fieldInfo.SetValue(instance, tex);
-                            Type inst_type = (instance).GetType();
+                            Type inst_type = instance.GetType();
                             MethodInfo Convert = inst_type.GetMethod("Convert");
                             Convert.Invoke(instance, new object[] { tex });
 

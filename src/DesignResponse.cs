@@ -48,13 +48,11 @@ public class DesignResponse : MonoBehaviour {
 
         var parsedArray = parsed.AsArray;
 
-        var childs = parsedArray.Childs;
+        var children = parsedArray.Childs.ToList();
 
-	    var chldrn = childs.ToList();
-
-        for (var i = 0; i < chldrn.Count; i++)
+        for (var i = 0; i < children.Count; i++)
         {
-            Designes.Add(new Design(chldrn[i]));
+            Designes.Add(new Design(children[i]));
         }
 	}
 }

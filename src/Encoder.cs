@@ -40,8 +40,6 @@ public class Encoder : MonoBehaviour
 
     public static string Decode(string str)
     {
-        var b = Convert.FromBase64String(str);
-        var s = Encoding.UTF8.GetString(b);
-        return s;
+        return Encoding.UTF8.GetString(Convert.FromBase64String(str));
     }
 }

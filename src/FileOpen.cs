@@ -27,12 +27,8 @@ public static class FileOpen {
 
     public static string OpenDialog(string Title, string StartupFolder, FileType FileTypesInt)
     {
-        string Path = string.Empty;
-
         // The filter is a comma-separated extension list without dots, passed straight to the
         // native dialog.
-        Path = OpenFileDialog.OpenFileWithFilter(StartupFolder, FileTypes.GetTypeArgument(FileTypesInt), Title);
-
-        return Path;
+        return OpenFileDialog.OpenFileWithFilter(StartupFolder, FileTypes.GetTypeArgument(FileTypesInt), Title);
     }
 }

@@ -16,8 +16,6 @@ public static class FileOperations
 	public static string GetPath (KnownFolder knownFolder)
 	{
 		// KnownFolder's values are Environment.SpecialFolder's, so the cast maps it directly.
-		var desktopDir = Environment.GetFolderPath((Environment.SpecialFolder)knownFolder);
-
-		return desktopDir;
+		return Environment.GetFolderPath((Environment.SpecialFolder)knownFolder);
 	}
 }

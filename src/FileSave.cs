@@ -26,10 +26,6 @@ public static class FileSave {
 
     public static string OpenDialog(string Title, string StartupFolder, FileType FileTypesInt, string fileName = "")
     {
-        string Path = string.Empty;
-
-        Path = OpenFileDialog.SaveFileWithFilter(StartupFolder, FileTypes.GetTypeArgument(FileTypesInt), Title, fileName);
-
-        return Path;
+        return OpenFileDialog.SaveFileWithFilter(StartupFolder, FileTypes.GetTypeArgument(FileTypesInt), Title, fileName);
     }
 }

@@ -31,12 +31,8 @@ public class HEXConverter {
 
 	public static string colorToHex(Color c)
 	{
-		string hex = string.Empty;
-
 		// Alpha is dropped and channels are truncated, not rounded, so 0.999 gives FE.
-		hex = string.Format("{0:X2}{1:X2}{2:X2}", (int)(c.r * 255f), (int)(c.g * 255f), (int)(c.b * 255f));
-
-		return hex;
+		return string.Format("{0:X2}{1:X2}{2:X2}", (int)(c.r * 255f), (int)(c.g * 255f), (int)(c.b * 255f));
 	}
 
 	private static string CorrectHex(string hex)

@@ -274,7 +274,7 @@ public class UIAnimController : MonoBehaviour {
 
             GameObject asset = (GameObject)loader.asset;
 
-            _gameController.Animations.Add((GameObject)asset);
+            _gameController.Animations.Add(asset);
             AnimNum = _gameController.Animations.Count - 1;
 
             Debug.Log("AnimName " + asset.name);

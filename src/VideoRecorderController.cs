@@ -139,7 +139,7 @@ public class VideoRecorderController : MonoBehaviour {
 		_recording = true;
 		_frameNum = 0;
 		// Rounded to whole frames, e.g. 2.5 s at 24 fps gives 60.
-		_frameCount = (int)Mathf.RoundToInt(time*framerate);
+		_frameCount = Mathf.RoundToInt(time*framerate);
 		_tex = new Texture2D(_width, _height, TextureFormat.ARGB32, false);
 		// Clears frames left by an earlier run so the encoder does not pick up stale images.
 		DeleteAllImagesFromTemporaryDirectory();

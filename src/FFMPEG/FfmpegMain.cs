@@ -9,16 +9,12 @@ namespace FFMPEG
 		/// </summary>
 		public static string InitializeFfmpegPath()
 		{
-			string path = string.Empty;
-			path = Application.streamingAssetsPath + "/Plugins/OSX/ffmpeg";
-			return path;
+			return Application.streamingAssetsPath + "/Plugins/OSX/ffmpeg";
 		}
 
 		public static string InitializeFfprobePath()
 		{
-			string path = string.Empty;
-			path = Application.streamingAssetsPath + "/Plugins/OSX/ffprobe";
-			return path;
+			return Application.streamingAssetsPath + "/Plugins/OSX/ffprobe";
 		}
 
 		/// <summary>

@@ -108,7 +108,7 @@ namespace FFMPEG
 													"-qscale:v 10 -qscale:a 0 \"{1}\"",
 													FfmpegMain.EscapeArgument (inputPath), FfmpegMain.EscapeArgument (data.resVideoPath));
 			// The audio output is added only when the probe found an audio stream.
-			int audioStreamIndex = data.info.streams.FindIndex (stream => (stream.codec_type.Equals ("audio")));
+			int audioStreamIndex = data.info.streams.FindIndex (stream => stream.codec_type.Equals ("audio"));
 			if(audioStreamIndex>-1)
 			{
 				ffmpeg_params += string.Format (" -vn -codec:a libvorbis \"{0}\"", FfmpegMain.EscapeArgument (data.resAudioPath));

@@ -25,10 +25,10 @@ public static class FileOpen {
         }
     }
 
-    public static string OpenDialog(string Title, string StartupFolder, FileType FileTypesInt)
+    public static string OpenDialog(string Title, string StartupFolder, FileType fileType)
     {
         // The filter is a comma-separated extension list without dots, passed straight to the
         // native dialog.
-        return OpenFileDialog.OpenFileWithFilter(StartupFolder, FileTypes.GetTypeArgument(FileTypesInt), Title);
+        return OpenFileDialog.OpenFileWithFilter(StartupFolder, FileTypes.GetTypeArgument(fileType), Title);
     }
 }

@@ -3,14 +3,14 @@ using UnityEngine;
 
 public static class FileOperations
 {
-	public static string Open (string Title, string StartupFolder, FileType FileTypesInt)
+	public static string Open (string Title, string StartupFolder, FileType fileType)
 	{
-		return FileOpen.OpenDialog (Title, StartupFolder, FileTypesInt);
+		return FileOpen.OpenDialog (Title, StartupFolder, fileType);
 	}
 
-	public static string Save (string Title, string StartupFolder, FileType FileTypesInt, string fileName = "")
+	public static string Save (string Title, string StartupFolder, FileType fileType, string fileName = "")
 	{
-		return FileSave.OpenDialog (Title, StartupFolder, FileTypesInt, fileName);
+		return FileSave.OpenDialog (Title, StartupFolder, fileType, fileName);
 	}
 
 	public static string GetPath (KnownFolder knownFolder)

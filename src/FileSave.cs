@@ -24,8 +24,8 @@ public static class FileSave {
         }
     }
 
-    public static string OpenDialog(string Title, string StartupFolder, FileType FileTypesInt, string fileName = "")
+    public static string OpenDialog(string Title, string StartupFolder, FileType fileType, string fileName = "")
     {
-        return OpenFileDialog.SaveFileWithFilter(StartupFolder, FileTypes.GetTypeArgument(FileTypesInt), Title, fileName);
+        return OpenFileDialog.SaveFileWithFilter(StartupFolder, FileTypes.GetTypeArgument(fileType), Title, fileName);
     }
 }

@@ -364,11 +364,11 @@ public class GameController : MonoBehaviour {
         // The progress total is the duration times the framerate. For example, 5 s at 30 fps gives
         // 150 frames, and IncrementRecordingProgress advances it one step at a time.
         RecordingPanelController.Instance.InitializeRecord(0, renderTime * selectedFramerate, 0);
-        CaptureControl captionControl = CameraController.Instance.Recorder.GetComponent<CaptureControl>();
-        if (captionControl != null)
+        CaptureControl captureControl = CameraController.Instance.Recorder.GetComponent<CaptureControl>();
+        if (captureControl != null)
         {
             FFMPEG.VideoType videoType = transparentVideo ? FFMPEG.VideoType.Webm : FFMPEG.VideoType.Mp4;
-            captionControl.StartRecord(renderTime, selectedFramerate, filePath, resolution, _temporaryImagesFolder, videoType);
+            captureControl.StartRecord(renderTime, selectedFramerate, filePath, resolution, _temporaryImagesFolder, videoType);
         }
     }
 

@@ -18,8 +18,8 @@ public class ImageLoader : MonoBehaviour
 
     private Texture2D GetLogoByPathOld(string path)
     {
-		string _path = CopyImageTexture (path);
-		path = _path;
+		string copiedPath = CopyImageTexture (path);
+		path = copiedPath;
 
 		Debug.Log ("Opened image ending path: " + path);
 		Texture2D texture = new Texture2D(0, 0);
@@ -37,9 +37,9 @@ public class ImageLoader : MonoBehaviour
 		}
 
 		// Delete copied texture image
-		if (File.Exists (_path)) {
+		if (File.Exists (copiedPath)) {
 			// The temporary copy is deleted whether or not loading succeeded.
-			File.Delete (_path);
+			File.Delete (copiedPath);
 		}
 
 		return webInput;

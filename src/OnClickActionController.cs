@@ -22,22 +22,22 @@ public class OnClickActionController : MonoBehaviour
 	{
 		// A PointerClickEvent component is added at runtime, so none needs to be set up in the
 		// scene.
-		var _pointerClickEvent = gameObject.AddComponent<PointerClickEvent>();
-		_pointerClickEvent.onPointerClick.AddListener((arg0) =>
+		var pointerClickEvent = gameObject.AddComponent<PointerClickEvent>();
+		pointerClickEvent.onPointerClick.AddListener((eventData) =>
 		{
-			AddUndoRedoActions(arg0);
+			AddUndoRedoActions(eventData);
 		});
 	}
 
-	private void AddUndoRedoActions(BaseEventData arg0)
+	private void AddUndoRedoActions(BaseEventData eventData)
 	{
 		ActionsController.Instance.BasicEventAction(() =>
 		{
-			undoEvent.Invoke(arg0);
+			undoEvent.Invoke(eventData);
 		},
 		() =>
 		{
-			onPointerClickEvent.Invoke(arg0);
+			onPointerClickEvent.Invoke(eventData);
 		});
 	}
 }

@@ -19,7 +19,7 @@ public class ToggleActionController : MonoBehaviour
 		// It listens to the pointer click rather than onValueChanged, so value changes made from
 		// code are never recorded.
 		var pointerClickEvent = gameObject.AddComponent<PointerClickEvent>();
-		pointerClickEvent.onPointerClick.AddListener((arg0) =>
+		pointerClickEvent.onPointerClick.AddListener((eventData) =>
 		{
 			ToggleClick();
 		});

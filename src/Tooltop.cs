@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 public class Tooltop : MonoBehaviour
 {
-	public void Hover(BaseEventData bdt)
+	public void Hover(BaseEventData eventData)
 	{
 		// The tooltip shows only over an interactable button; forwarding pointer enter keeps the
 		// button's highlight in step.
@@ -15,7 +15,7 @@ public class Tooltop : MonoBehaviour
 		}
 	}
 
-	public void Unhover(BaseEventData bed)
+	public void Unhover(BaseEventData eventData)
 	{
 		// Runs whether or not the button is interactable.
 		this.gameObject.GetComponentInParent<Button>().OnPointerExit(new PointerEventData (EventSystem.current));

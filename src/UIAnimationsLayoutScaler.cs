@@ -35,16 +35,16 @@ public class UIAnimationsLayoutScaler : MonoBehaviour
 
     public void ResizeAnimationsLayoutGrid(int animCount)
     {
-        float _spacingY = GetComponent<GridLayoutGroup>().spacing.y;
-        float _sizeDiffY = GetComponent<GridLayoutGroup>().cellSize.y;
+        float spacingY = GetComponent<GridLayoutGroup>().spacing.y;
+        float cellSizeY = GetComponent<GridLayoutGroup>().cellSize.y;
         // Height is cells plus one spacing more than the row count, plus top padding. For example,
         // 3 rows of 100 with spacing 10 and padding 5 give 300 + 40 + 5 = 345.
-        float _newSizeY = _sizeDiffY * animCount + (animCount + 1) * _spacingY + GetComponent<GridLayoutGroup>().padding.top;
+        float newSizeY = cellSizeY * animCount + (animCount + 1) * spacingY + GetComponent<GridLayoutGroup>().padding.top;
 
-        if (_newSizeY < MinHeight)
-            _newSizeY = MinHeight;
+        if (newSizeY < MinHeight)
+            newSizeY = MinHeight;
 
-        _rectTransform.sizeDelta = new Vector2(_rectTransform.sizeDelta.x, _newSizeY);
+        _rectTransform.sizeDelta = new Vector2(_rectTransform.sizeDelta.x, newSizeY);
     }
 
     public void ResizeAnimations()
@@ -52,13 +52,13 @@ public class UIAnimationsLayoutScaler : MonoBehaviour
         // The rounded-up row count, as in Start.
         int animCount = transform.childCount / HorisontalAnimCount + (transform.childCount % HorisontalAnimCount > 0 ? 1 : 0);
 
-        float _spacingY = GetComponent<GridLayoutGroup>().spacing.y;
-        float _sizeDiffY = GetComponent<GridLayoutGroup>().cellSize.y;
-        float _newSizeY = _sizeDiffY * animCount + (animCount + 1) * _spacingY + GetComponent<GridLayoutGroup>().padding.top;
+        float spacingY = GetComponent<GridLayoutGroup>().spacing.y;
+        float cellSizeY = GetComponent<GridLayoutGroup>().cellSize.y;
+        float newSizeY = cellSizeY * animCount + (animCount + 1) * spacingY + GetComponent<GridLayoutGroup>().padding.top;
 
-        if (_newSizeY < MinHeight)
-            _newSizeY = MinHeight;
+        if (newSizeY < MinHeight)
+            newSizeY = MinHeight;
 
-        _rectTransform.sizeDelta = new Vector2(_rectTransform.sizeDelta.x, _newSizeY);
+        _rectTransform.sizeDelta = new Vector2(_rectTransform.sizeDelta.x, newSizeY);
     }
 }

@@ -11,20 +11,20 @@ public class UILogoResizer : MonoBehaviour {
     /// </summary>
     public void Resize(float width, float height)
     {
-        RectTransform _rt = GetComponent<RectTransform>();
+        RectTransform rt = GetComponent<RectTransform>();
 
-        float _newWidth  = MaxWidth;
-        float _newHeight = MaxWidth * height / width;
+        float newWidth  = MaxWidth;
+        float newHeight = MaxWidth * height / width;
 
-        if (_newHeight <= MaxHeight)
+        if (newHeight <= MaxHeight)
         {
-            _rt.sizeDelta = new Vector2(_newWidth, _newHeight);
+            rt.sizeDelta = new Vector2(newWidth, newHeight);
         }
         else
         {
-            _newHeight = MaxHeight;
-            _newWidth = MaxHeight * width / height;
-            _rt.sizeDelta = new Vector2(_newWidth, _newHeight);
+            newHeight = MaxHeight;
+            newWidth = MaxHeight * width / height;
+            rt.sizeDelta = new Vector2(newWidth, newHeight);
         }
 	}
 }

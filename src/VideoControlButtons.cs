@@ -32,14 +32,14 @@ public class VideoControlButtons : MonoBehaviour
 	{
         // With no UiController in the scene nothing is wired, and the buttons keep their initial
         // layout.
-        var _uiController = FindObjectOfType<UiController>();
-        if (_uiController != null)
+        var uiController = FindObjectOfType<UiController>();
+        if (uiController != null)
         {
-            _uiController.onPlayBntClick.AddListener(OnPlay);
-            _uiController.onPauseBntClick.AddListener(OnPause);
-            _uiController.onStopBntClick.AddListener(OnStop);
-            _uiController.onContinueBntClick.AddListener(OnContinue);
-            _uiController.onEnablePreviewControlls.AddListener(EnablePreviewControls);
+            uiController.onPlayBntClick.AddListener(OnPlay);
+            uiController.onPauseBntClick.AddListener(OnPause);
+            uiController.onStopBntClick.AddListener(OnStop);
+            uiController.onContinueBntClick.AddListener(OnContinue);
+            uiController.onEnablePreviewControlls.AddListener(EnablePreviewControls);
         }
 
 	}

@@ -47,14 +47,14 @@ public class VideoLoopCountController : MonoBehaviour {
     {
         // These components are added on every initData call, so repeated calls register duplicate
         // handlers.
-        SelectEvent s1 = slider.slider.gameObject.AddComponent<SelectEvent>();
-        s1.onSelect.AddListener((data) => { StartChange(); });
-        DeselectEvent ds1 = slider.slider.gameObject.AddComponent<DeselectEvent>();
-        ds1.onDeselect.AddListener((data) => { StopChange(); });
+        SelectEvent sliderSelect = slider.slider.gameObject.AddComponent<SelectEvent>();
+        sliderSelect.onSelect.AddListener((data) => { StartChange(); });
+        DeselectEvent sliderDeselect = slider.slider.gameObject.AddComponent<DeselectEvent>();
+        sliderDeselect.onDeselect.AddListener((data) => { StopChange(); });
 
-        SelectEvent s2 = slider.text.gameObject.AddComponent<SelectEvent>();
-        s2.onSelect.AddListener((data) => { StartChange(); });
-        DeselectEvent ds2 = slider.text.gameObject.AddComponent<DeselectEvent>();
-        ds2.onDeselect.AddListener((data) => { StopChange(); });
+        SelectEvent textSelect = slider.text.gameObject.AddComponent<SelectEvent>();
+        textSelect.onSelect.AddListener((data) => { StartChange(); });
+        DeselectEvent textDeselect = slider.text.gameObject.AddComponent<DeselectEvent>();
+        textDeselect.onDeselect.AddListener((data) => { StopChange(); });
     }
 }

@@ -14,20 +14,20 @@ namespace FFMPEG
 		private static string _ffmpegPath;
 		public static string CreateVideoFromImages(CreateVideoParams param)
 		{
-			string videoType = GetVideoName(param.outVideoFolder, param.outVideoName, param.videoType);
+			string output_params = GetVideoName(param.outVideoFolder, param.outVideoName, param.videoType);
 			// The -r before -i sets the input frame rate of the image sequence; -t after the audio
 			// inputs caps output length in seconds.
 			string ffmpeg_params = " -y -r " + param.framerate.ToString(CultureInfo.InvariantCulture) + " -i \"" + FfmpegMain.EscapeArgument(param.imagesPath) + "/" + FfmpegMain.EscapeArgument(param.imagesFormat) + "\"";
-			string audioPath = ffmpeg_params + GetAudioFfmpegSettings(param.backAudioPath, param.frontAudioPath, 
-						param.audioPath) + " -t "+ param.duration.ToString(CultureInfo.InvariantCulture) + videoType;
+			string arguments = ffmpeg_params + GetAudioFfmpegSettings(param.backAudioPath, param.frontAudioPath, 
+						param.audioPath) + " -t "+ param.duration.ToString(CultureInfo.InvariantCulture) + output_params;
 			try 
 			{
 				_ffmpegPath = FfmpegMain.InitializeFfmpegPath ();
-				UnityEngine.Debug.Log ("Parameters " + _ffmpegPath + " " + audioPath);
+				UnityEngine.Debug.Log ("Parameters " + _ffmpegPath + " " + arguments);
 
 				Process ffmpeg = new Process ();
 				ffmpeg.StartInfo.FileName = _ffmpegPath;
-				ffmpeg.StartInfo.Arguments = audioPath;
+				ffmpeg.StartInfo.Arguments = arguments;
 				ffmpeg.StartInfo.UseShellExecute = false;
 				ffmpeg.StartInfo.CreateNoWindow = true;
 				ffmpeg.StartInfo.Verb = "runas";

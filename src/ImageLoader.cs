@@ -57,10 +57,6 @@ public class ImageLoader : MonoBehaviour
 			Directory.CreateDirectory (Application.dataPath + "/texture");
 		}
 
-		if (!Directory.Exists (Application.dataPath + "/texture")) {
-			Directory.CreateDirectory (Application.dataPath + "/texture");
-		}
-
 		string ext = new FileInfo(pathFrom).Extension;
 		// Always the same target name with the source's extension, so two copies with the same
 		// extension clash.

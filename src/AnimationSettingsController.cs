@@ -268,34 +268,34 @@ public class AnimationSettingsController : MonoBehaviour
     {
         // The converted soundtrack always goes to this one fixed file in persistentDataPath, so
         // each new selection replaces the previous one.
-        const string OutputMp3File = "audio.ogg"; 
+        const string OutputOggFile = "audio.ogg"; 
 
         string originPath = FileOperations.Open("Select Audio File", GameController.GetLastMediaFolderPath(KnownFolder.Music), FileType.Audio);
-        string outputMp3Path = Application.persistentDataPath + "/" + OutputMp3File;
+        string outputOggPath = Application.persistentDataPath + "/" + OutputOggFile;
 
         if (!String.IsNullOrEmpty(originPath))
         {
             // Skips conversion only when the Ogg copy exists and the same source is chosen again.
-            if (!FileExist(outputMp3Path) || !AudioPath.Equals(originPath))
+            if (!FileExist(outputOggPath) || !AudioPath.Equals(originPath))
             {
                 GameController.LastMediaPath = originPath;
 
                 // Deleted first because File.Copy without overwrite throws when the target exists.
-                if (File.Exists(outputMp3Path))
-                    File.Delete(outputMp3Path);
+                if (File.Exists(outputOggPath))
+                    File.Delete(outputOggPath);
 
                 // The comparison is case-sensitive, so ".OGG" files go through the converter
                 // instead of being copied.
                 if (Path.GetExtension(originPath).Equals(".ogg"))
                 {
-                    File.Copy(originPath, outputMp3Path);
+                    File.Copy(originPath, outputOggPath);
                     // Called directly for copies; for other formats the converter invokes it as
                     // its success callback.
                     Mp3ConvertedToOgg(originPath);
                 }
                 else
                 {
-                    ConvertMp3ToOgg(originPath, outputMp3Path);
+                    ConvertMp3ToOgg(originPath, outputOggPath);
                 }
             }
         }

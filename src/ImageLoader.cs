@@ -18,8 +18,7 @@ public class ImageLoader : MonoBehaviour
 
     private Texture2D GetLogoByPathOld(string path)
     {
-		string copiedPath = CopyImageTexture (path);
-		path = copiedPath;
+		path = CopyImageTexture (path);
 
 		Debug.Log ("Opened image ending path: " + path);
 		Texture2D texture = new Texture2D(0, 0);
@@ -37,9 +36,9 @@ public class ImageLoader : MonoBehaviour
 		}
 
 		// Delete copied texture image
-		if (File.Exists (copiedPath)) {
+		if (File.Exists (path)) {
 			// The temporary copy is deleted whether or not loading succeeded.
-			File.Delete (copiedPath);
+			File.Delete (path);
 		}
 
 		return webInput;
